@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public static class LorreDorUtility
+{
+	public static bool CheckForInternetConnection()
+	{
+        return true;
+	}
+
+}
