@@ -171,10 +171,10 @@ public class Sector : MonoBehaviour {
 				found = true;
 				myUnit.GetComponent<Infantry>().DisplayUnitDetails ();
 				if (myUnit.GetComponent<Infantry>().PlayerUnit () && missionControl.GetComponent<MissionControl>().mapEnabled) {
-					int tempT = missionControl.GetComponent<MissionControl>().turnPhase;
+					int tempPhase = missionControl.GetComponent<MissionControl>().turnPhase;
 					// Phase 2 is combat, where clicking a unit targets enemies instead of showing
 					// its move range.
-					if (tempT == 2) {
+					if (tempPhase == 2) {
 						CombatSelectUnit (myUnit);
 					} else {
 						SelectUnit (myUnit);
