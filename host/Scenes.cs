@@ -17,7 +17,7 @@ namespace Host
 			Engine.Scenes.Add(Scene("Authentication", LicenceScreen));
 			Engine.Scenes.Add(Scene("StartMovie", StartMovie));
 			Engine.Scenes.Add(Scene("TitlePage", TitleScreen));
-			Engine.Scenes.Add(Scene("ArnhemGame", () => { }));
+			Engine.Scenes.Add(Scene("ArnhemGame", () => GameScene.Build(B)));
 			Engine.Scenes.Add(Scene("Menus", () => { }));
 		}
 
@@ -37,7 +37,7 @@ namespace Host
 		static SceneBuilder B { get { return current; } }
 
 		/// <summary>The map hex at column x, row y of the open scene, or null.</summary>
-		public static GameObject HexAt(int x, int y) { return null; }
+		public static GameObject HexAt(int x, int y) { return Engine.LoadedLevelName == "ArnhemGame" ? GameScene.HexAt(x, y) : null; }
 
 		// Scene 0: the licence screen -------------------------------------------------------------
 

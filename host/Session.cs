@@ -19,7 +19,7 @@ namespace Host
 
 		const float MaxSettleSeconds = 600;
 		HashSet<string> shown = new HashSet<string>();
-		int urlsShown;
+		int urlsShown, errorsShown;
 
 		public Session()
 		{
@@ -92,7 +92,7 @@ namespace Host
 		public static GameObject FindActive(string name)
 		{
 			foreach (GameObject go in Engine.AllObjects.ToList())
-				if (go.activeInHierarchy && (go.name == name || PathOf(go).EndsWith("/" + name))) return go;
+				if (go.activeInHierarchy && ("/" + PathOf(go)).EndsWith("/" + name)) return go;
 			throw new ArgumentException("nothing on screen is called " + name);
 		}
 
@@ -124,7 +124,7 @@ namespace Host
 				throw new ArgumentException(name + " is not interactable");
 			MouseUpFrame(new Vector3(-100, -100, 0), true);
 			if (button != null) Engine.Run(button.onClick.Invoke);
-			else if (toggle != null) Engine.Run(() => toggle.isOn = !toggle.isOn);
+			else if (toggle != null) Engine.Run(() => toggle.isOn = toggle.group != null || !toggle.isOn);
 			else if (Engine.HasMethod(go, "OnClick")) Engine.SendMessage(go, "OnClick");
 			else throw new ArgumentException(name + " takes no click");
 		}
@@ -244,6 +244,7 @@ namespace Host
 			List<string> now = Screen();
 			var changed = now.Where(l => !shown.Contains(l)).ToList();
 			shown = new HashSet<string>(now);
+			while (errorsShown < Engine.Errors.Count) changed.Add("error: " + Engine.Errors[errorsShown++]);
 			while (urlsShown < Engine.OpenedUrls.Count) changed.Add("open URL: " + Engine.OpenedUrls[urlsShown++]);
 			if (Quit) changed.Add("quit");
 			return changed;

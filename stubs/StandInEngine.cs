@@ -47,7 +47,7 @@ namespace StandIn
 		public static void Reset()
 		{
 			objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear();
-			pendingDestroy.Clear(); pendingRequests.Clear(); OpenedUrls.Clear(); Log.Clear(); GuiLabels.Clear();
+			pendingDestroy.Clear(); pendingRequests.Clear(); OpenedUrls.Clear(); Log.Clear(); Errors.Clear(); GuiLabels.Clear();
 			LoadedLevel = -1; requestedLevel = -1; Frame = 0; QuitRequested = false;
 			Time.time = 0; Time.deltaTime = 0;
 			Input.Clear();
@@ -141,13 +141,23 @@ namespace StandIn
 			return !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy && !mb.gameObject.isPrefab;
 		}
 
+		/// <summary>Errors thrown by scripts: the engine logs them and goes on, as the engine does.</summary>
+		public static readonly List<string> Errors = new List<string>();
+
+		internal static void Fail(Exception e)
+		{
+			string where = e.StackTrace?.Split('\n').FirstOrDefault(l => l.Contains(" in "))?.Trim() ?? "";
+			Errors.Add(e.GetType().Name + ": " + e.Message + " " + where);
+			Log.Add(e.ToString());
+		}
+
 		/// <summary>Runs code as engine code: Task continuations it schedules run within the frame loop.</summary>
 		public static void Run(Action body)
 		{
 			Task t = new Task(body);
 			t.RunSynchronously(scheduler);
 			scheduler.Drain();
-			if (t.IsFaulted) throw t.Exception.InnerException;
+			if (t.IsFaulted) Fail(t.Exception.InnerException is TargetInvocationException tie ? tie.InnerException : t.Exception.InnerException);
 		}
 
 		public static bool Busy { get { return coroutines.Any(c => !c.done) || pendingRequests.Any(r => !r.isDone); } }
@@ -177,7 +187,8 @@ namespace StandIn
 			if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { Finish(co); return; }
 			co.waitingOn = null;
 			bool more;
-			more = co.routine.MoveNext();
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { Fail(e); more = false; }
 			if (!more) { Finish(co); return; }
 			object y = co.routine.Current;
 			co.resumeFrame = Frame;
@@ -199,7 +210,9 @@ namespace StandIn
 		{
 			MethodInfo m = FindMethod(mb.GetType(), method);
 			if (m == null) return;
-			object result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
+			object result;
+			try { result = m.Invoke(mb, null); }
+			catch (TargetInvocationException ex) { Fail(ex.InnerException); return; }
 			if (result is IEnumerator e && (method == "Start" || method == "Awake")) mb.StartCoroutine(e);
 		}
 

@@ -54,10 +54,23 @@ namespace UnityEngine.UI
 		public readonly UnityEvent onClick = new UnityEvent();
 	}
 
+	/// <summary>Toggles of which one at a time is on.</summary>
+	public class ToggleGroup : Component
+	{
+		internal readonly List<Toggle> toggles = new List<Toggle>();
+	}
+
 	public class Toggle : Selectable
 	{
 		bool on;
+		ToggleGroup toggleGroup;
 		public readonly UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+
+		public ToggleGroup group
+		{
+			get { return toggleGroup; }
+			set { toggleGroup?.toggles.Remove(this); toggleGroup = value; value?.toggles.Add(this); }
+		}
 
 		public bool isOn
 		{
@@ -66,6 +79,9 @@ namespace UnityEngine.UI
 			{
 				if (on == value) return;
 				on = value;
+				if (value && toggleGroup != null)
+					foreach (Toggle other in toggleGroup.toggles.ToArray())
+						if (other != this) other.isOn = false;
 				onValueChanged.Invoke(value);
 			}
 		}

@@ -29,3 +29,27 @@ public static class TestHost
 		StandIn.Settings.ServerUrl = "http://127.0.0.1:" + port;
 	}
 }
+
+/// <summary>Starts a game from the game scene's home screen, as a player does.</summary>
+public static class TestGame
+{
+	public static Host.Session Start(string scenario = "ScenarioGrave", string side = "AlliesTeam", int players = 2, int slot = 0)
+	{
+		Host.Session s = TestHost.NewSession();
+		s.Load("ArnhemGame");
+		s.Execute("click NewGameClicked");
+		s.Execute("click " + scenario);
+		s.Execute("click " + side);
+		s.Execute("click playerToggle" + (players - 1));
+		s.Execute("click NextButton");
+		s.Execute("click saveGameButton" + slot);
+		return s;
+	}
+
+	public static T Find<T>(string name) where T : UnityEngine.Component
+	{
+		return Host.Session.FindActive(name).GetComponent<T>();
+	}
+
+	public static MissionControl Mission { get { return UnityEngine.GameObject.Find("MissionControl").GetComponent<MissionControl>(); } }
+}
