@@ -113,6 +113,7 @@ namespace Host
 			Lengths();
 			foreach (Component c in toFill.ToList()) w.Fill(c);
 			Buttons();
+			Links();
 			InitialState();
 			Session.SceneScreen = MapScreen;
 			Session.SceneBusy = Busy;
@@ -447,6 +448,35 @@ namespace Host
 			settings.soundsSlider.onValueChanged.AddListener(v => settings.SoundVolume());
 			settings.soundSources = new[] { w["combatControl"] };
 			w.Button(settings, "OKButtonPress");
+		}
+
+		// The home screen's news badge, more-games and logo buttons; the settings' immediate-mode fields.
+		static void Links()
+		{
+			GameObject home = w["homeScreen"];
+			NewsFeed news = b.Add<NewsFeed>(Obj("NewsFeed"));
+			news.SKU = "Arnhem";
+			Button newsButton = b.Button(home, "NewsButton", null);
+			NewsFeedBt badge = b.Add<NewsFeedBt>(newsButton.gameObject);
+			newsButton.onClick.AddListener(badge.OnClick);
+			badge.SKU = news.SKU;
+			badge.newsFeed = news;
+			badge.bLatestNewsRed = Obj("LatestNewsRed", false, newsButton.gameObject);
+			badge.lUnreadCount = b.Text(badge.bLatestNewsRed, "UnreadCount");
+
+			GameObject moreGames = Obj("MoreGames", true, home);
+			MoreGamesController games = b.Add<MoreGamesController>(moreGames);
+			games.SKU = news.SKU;
+			games.moreGamesPanel = moreGames;
+			games.connectionProb = Obj("ConnectionProblem", false, moreGames);
+			b.Text(games.connectionProb, "ConnectionProblemText", "No internet connection.");
+			b.Button(moreGames, "MoreGamesBack", games.OnBack);
+			Button moreButton = b.Button(home, "MoreGamesButton", null);
+			moreButton.onClick.AddListener(b.Add<MoreGamesBt>(moreButton.gameObject).OnPress);
+			Button logoButton = b.Button(home, "LogoButton", null);
+			logoButton.onClick.AddListener(b.Add<LorreDorLogo>(logoButton.gameObject).OpenLorreDorWebsite);
+
+			b.Add<GameSettingsGUI>(Obj("GameSettingsGUI", true, w["gameSettings"]));
 		}
 
 		static void InitialState()

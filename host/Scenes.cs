@@ -18,7 +18,7 @@ namespace Host
 			Engine.Scenes.Add(Scene("StartMovie", StartMovie));
 			Engine.Scenes.Add(Scene("TitlePage", TitleScreen));
 			Engine.Scenes.Add(Scene("ArnhemGame", () => GameScene.Build(B)));
-			Engine.Scenes.Add(Scene("Menus", () => { }));
+			Engine.Scenes.Add(Scene("Menus", MenusScene));
 		}
 
 		static KeyValuePair<string, Action> Scene(string name, Action build)
@@ -86,6 +86,18 @@ namespace Host
 			B.Add<AudioSource>(root);
 			title.themeTune = new AudioClip("themeTune");
 			title.startText = B.GuiText(null, "StartText", 0.5f, 0.3f);
+			B.Add<PushBehaviour>(B.Obj("PushBehaviour"));
+			B.Add<FrameRateManager>(B.Obj("FrameRateManager"));
+			B.Add<FPSDisplay>(B.Obj("FPSDisplay"));
+		}
+
+		// The menus scene (MoreGamesController.OnBack loads it): a way back to the game -------------
+
+		static void MenusScene()
+		{
+			GameObject play = B.Obj("PlayButton");
+			B.Add<LoadSceneOnClick>(play).levelName = "ArnhemGame";
+			B.Add<Text>(play).text = "Play";
 		}
 	}
 

@@ -14,5 +14,6 @@ public class MoreGamesBt : MonoBehaviour
 
 	public void OnPress()
 	{
+		controller.OnClick();
 	}
 }
