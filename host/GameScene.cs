@@ -113,6 +113,7 @@ namespace Host
 			Lengths();
 			foreach (Component c in toFill.ToList()) w.Fill(c);
 			Buttons();
+			Online();
 			InitialState();
 			Session.SceneScreen = MapScreen;
 			Session.SceneBusy = Busy;
@@ -447,6 +448,93 @@ namespace Host
 			settings.soundsSlider.onValueChanged.AddListener(v => settings.SoundVolume());
 			settings.soundSources = new[] { w["combatControl"] };
 			w.Button(settings, "OKButtonPress");
+		}
+
+		// The online panels (scene-notes.md "Online"): under "LorreDorMP", each hidden by its
+		// CanvasGroup until shown, with row prefabs for the game lists.
+		static T OnlinePanel<T>(GameObject top, string name) where T : Component, new()
+		{
+			GameObject go = Obj(name, true, top);
+			CanvasGroup group = go.AddComponent<CanvasGroup>();
+			group.alpha = 0; group.interactable = false; group.blocksRaycasts = false;
+			go.AddComponent<Visible>();
+			T c = go.AddComponent<T>();
+			w.Fill(c);
+			return c;
+		}
+
+		// A list row prefab: its texts, and a button whose click goes to the row's own script.
+		static Button RowButton(GameObject parent, string name, bool active, Component data, string method)
+		{
+			GameObject go = Obj(name, active, parent);
+			b.Add<Image>(go);
+			Button button = b.Add<Button>(go);
+			button.onClick.AddCall(data, method);
+			return button;
+		}
+
+		static void Online()
+		{
+			GameObject top = Obj("LorreDorMP");
+			HWMultiplayerManager mp = top.AddComponent<HWMultiplayerManager>();
+			HWLoginPanelController login = OnlinePanel<HWLoginPanelController>(top, "HWLoginPanel");
+			HWCreateAccountPanelController account = OnlinePanel<HWCreateAccountPanelController>(top, "HWCreateAccountPanel");
+			HWForgotPasswordController forgot = OnlinePanel<HWForgotPasswordController>(top, "HWForgotPasswordPanel");
+			HWGameListPanelController games = OnlinePanel<HWGameListPanelController>(top, "HWGameListPanel");
+			HWCreateGamePanelController create = OnlinePanel<HWCreateGamePanelController>(top, "HWCreateGamePanel");
+			HWJoinGamePanelController join = OnlinePanel<HWJoinGamePanelController>(top, "HWJoinGamePanel");
+			HWModalErrorController modal = OnlinePanel<HWModalErrorController>(top, "HWModalError");
+			mp.loginPanel = login; mp.modalError = modal; mp.gameListPanel = games;
+			login.rememberToggle.isOn = true;
+			create.scenarioGrave.isOn = true;
+			create.sideAllies.isOn = true;
+			ToggleGroup scenarios = w.Group(create.gameObject, "ScenarioGroup"), sides = w.Group(create.gameObject, "SideGroup");
+			foreach (Toggle t in new[] { create.scenarioGrave, create.scenarioNijmegen, create.scenarioArnhem, create.scenarioMarketGarden }) t.group = scenarios;
+			create.sideAllies.group = sides; create.sideAxis.group = sides;
+
+			GameObject row = Obj("ActiveGameRow");
+			HWActiveGameData rowData = row.AddComponent<HWActiveGameData>();
+			foreach (string t in new[] { "Scenario", "Opponent", "Round", "Status" }) b.Text(row, t);
+			GameObject rowButtons = Obj("ButtonContainer", true, row);
+			RowButton(rowButtons, "PlayButton", true, rowData, "PlayGame");
+			RowButton(rowButtons, "CancelButton", false, rowData, "CancelGame");
+			games.activeGameRowPrefab = Engine.MakePrefab(row);
+			GameObject joinRow = Obj("JoinGameRow");
+			HWJoinGameData joinData = joinRow.AddComponent<HWJoinGameData>();
+			foreach (string t in new[] { "Scenario", "Opponent" }) b.Text(joinRow, t);
+			RowButton(joinRow, "JoinButton", true, joinData, "JoinGame");
+			join.joinGameRowPrefab = Engine.MakePrefab(joinRow);
+			games.gameList = Obj("GameList", true, games.gameObject);
+			join.gameList = Obj("GameList", true, join.gameObject);
+			games.spinner = Obj("Spinner", false, games.gameObject);
+			join.spinner = Obj("Spinner", false, join.gameObject);
+
+			// The buttons as the scene's editor set them up; the home screen's opens the login.
+			GameObject home = w["homeScreen"];
+			b.Button(home, "OnlineButton", () => { mp.Init(); home.SetActive(false); });
+			b.Button(login.gameObject, "Login", login.Login);
+			b.Button(login.gameObject, "CreateAccountButton", () => { login.Hide(); account.Show(); });
+			b.Button(login.gameObject, "ForgotPasswordButton", () => { login.Hide(); forgot.Show(); });
+			b.Button(login.gameObject, "BackButton", () => { login.Hide(); home.SetActive(true); });
+			b.Button(account.gameObject, "CreateAccount", account.CreateAccount);
+			b.Button(account.gameObject, "BackButton", () => { account.Hide(); login.Show(); });
+			b.Button(forgot.gameObject, "ForgotPassword", forgot.ForgotPassword);
+			b.Button(forgot.gameObject, "BackButton", () => { forgot.Hide(); login.Show(); });
+			b.Button(games.gameObject, "CreateGameButton", () => { games.Hide(); create.Show(); });
+			b.Button(games.gameObject, "JoinGameButton", () => { games.Hide(); join.Show(); });
+			b.Button(games.gameObject, "RefreshButton", games.FetchActiveGameList);
+			b.Button(games.gameObject, "BackButton", () => { games.Hide(); home.SetActive(true); });
+			b.Button(create.gameObject, "CreateGame", create.CreateGame);
+			b.Button(create.gameObject, "BackButton", () => { create.Hide(); games.Show(); });
+			b.Button(join.gameObject, "BackButton", () => { join.Hide(); games.Show(); });
+			b.Button(modal.gameObject, "OKButton", modal.Hide);
+
+			// The game goes back to the list at a turn's end or by the home button.
+			C<SaveGameScreen>("saveGame").lorreDorMP = top;
+			C<Settings>("settings").topLorreDorMP = top;
+			C<Settings>("settings").lorreDorMP = games.gameObject;
+			C<SetCommandBar>("setCommandBar").topLorreDorMP = top;
+			C<SetCommandBar>("setCommandBar").lorreDorMP = games.gameObject;
 		}
 
 		static void InitialState()

@@ -88,12 +88,20 @@ namespace Host
 			return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
 		}
 
-		/// <summary>The active object with that name, or whose path ends with that path.</summary>
+		/// <summary>The active object with that name, or whose path ends with that path; one on a
+		/// shown panel first (a panel hidden by its CanvasGroup keeps its objects active).</summary>
 		public static GameObject FindActive(string name)
 		{
-			foreach (GameObject go in Engine.AllObjects.ToList())
-				if (go.activeInHierarchy && ("/" + PathOf(go)).EndsWith("/" + name)) return go;
-			throw new ArgumentException("nothing on screen is called " + name);
+			var found = Engine.AllObjects.Where(go => go.activeInHierarchy && ("/" + PathOf(go)).EndsWith("/" + name)).ToList();
+			if (found.Count == 0) throw new ArgumentException("nothing on screen is called " + name);
+			return found.FirstOrDefault(go => !Hidden(go)) ?? found[0];
+		}
+
+		static bool Hidden(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+				if (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha == 0) return true;
+			return false;
 		}
 
 		static bool Interactable(GameObject go)
@@ -217,11 +225,7 @@ namespace Host
 			var lines = new List<string>();
 			foreach (GameObject go in Engine.AllObjects.ToList())
 			{
-				if (!go.activeInHierarchy) continue;
-				CanvasGroup hidden = null;
-				for (Transform t = go.transform; t != null && hidden == null; t = t.parent)
-					if (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.alpha == 0) hidden = g;
-				if (hidden != null) continue;
+				if (!go.activeInHierarchy || Hidden(go)) continue;
 				Text text = go.GetComponent<Text>();
 				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text);
 				GUIText gt = go.GetComponent<GUIText>();

@@ -179,8 +179,8 @@ public class HWGameListPanelController : MonoBehaviour
     }
 
     /// <summary>
-    /// Wraps the turn string, sends it as the next turn number, and reloads the list. The reload
-    /// runs before the send completes.
+    /// Wraps the turn string and sends it as the next turn number; the list is reloaded when the
+    /// send completes.
     /// </summary>
     public void SetSaveDetails(string turnString)
     {
@@ -192,8 +192,6 @@ public class HWGameListPanelController : MonoBehaviour
 
         // Actually send to the server now
         SendGameTurn(saveGame.GetComponent<SaveGameScreen>().gameId, saveGame.GetComponent<SaveGameScreen>().turn + 1, turnData);
-        // Refresh game list
-        Show();
     }
 	
 	public void SendGameTurn(int gameId, int turn, HWTurnData turnData)
@@ -220,6 +218,8 @@ public class HWGameListPanelController : MonoBehaviour
     public void SendGameTurnCallback(JsonData jsonResult)
     {
         Debug.Log("Data Received: " + jsonResult.ToJson());
+        // Refresh game list
+        Show();
 
         //Check for failure ...
         if ((int)jsonResult["success"] != 1)
@@ -230,7 +230,6 @@ public class HWGameListPanelController : MonoBehaviour
 
         // On failure the local save is kept, so the turn can be sent again.
         this.gameObject.GetComponent<CanvasGroup>().interactable = true;
-        FetchActiveGameList();
 
 		//Also delete the local save file
         string gameInfo = "OnlineArnhem" + saveGameId.ToString();

@@ -226,6 +226,14 @@ namespace StandIn
 			});
 		}
 
+		/// <summary>Calls a public method by name on a behaviour or an object (an editor-set call).</summary>
+		internal static void Invoke(UnityEngine.Object target, string method)
+		{
+			MethodInfo m = target.GetType().GetMethod(method, Type.EmptyTypes);
+			try { m.Invoke(target, null); }
+			catch (TargetInvocationException ex) { Fail(ex.InnerException); }
+		}
+
 		public static bool HasMethod(GameObject go, string method)
 		{
 			return go.AllComponents().Any(c => c is MonoBehaviour && FindMethod(c.GetType(), method) != null);
@@ -346,6 +354,8 @@ namespace StandIn
 				{
 					object v = f.GetValue(c);
 					if (v is UnityEngine.Object o && map.TryGetValue(o, out var n)) f.SetValue(c, n);
+					else if (v is UnityEngine.Events.UnityEvent ue)
+						f.SetValue(c, ue.CloneCalls(t => map.TryGetValue(t, out var nt) ? nt : t));
 					else if (v is Array a && typeof(UnityEngine.Object).IsAssignableFrom(a.GetType().GetElementType()))
 					{
 						Array copy = (Array)a.Clone();

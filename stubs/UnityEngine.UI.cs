@@ -10,8 +10,25 @@ namespace UnityEngine.Events
 	public class UnityEvent
 	{
 		readonly List<Action> listeners = new List<Action>();
+		// Calls set in the editor: a target and its method, called first. A clone of the object
+		// gets its own event whose calls go to the clone's copies of the targets.
+		readonly List<KeyValuePair<Object, string>> calls = new List<KeyValuePair<Object, string>>();
 		public void AddListener(Action a) { listeners.Add(a); }
-		public void Invoke() { foreach (Action a in listeners.ToArray()) a(); }
+		internal void AddCall(Object target, string method) { calls.Add(new KeyValuePair<Object, string>(target, method)); }
+
+		public void Invoke()
+		{
+			foreach (var call in calls.ToArray())
+				StandIn.Engine.Invoke(call.Key, call.Value);
+			foreach (Action a in listeners.ToArray()) a();
+		}
+
+		internal UnityEvent CloneCalls(Func<Object, Object> map)
+		{
+			UnityEvent copy = new UnityEvent();
+			foreach (var call in calls) copy.AddCall(map(call.Key), call.Value);
+			return copy;
+		}
 	}
 
 	public class UnityEvent<T>
