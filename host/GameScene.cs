@@ -130,6 +130,8 @@ namespace Host
 			w.ClassRole("NewGame.newGameWindow", w["newGameScreen"]);
 			w.ClassRole("MissionControl.newGameWindow", w["newGameScreen"]);
 			w.ClassRole("MissionControl.logisticsWindow", w["logisticsWindow"]);
+			// A hex's supplyPrefab holds the crate dropped on it, none at the start.
+			w.ClassRole("Sector.supplyPrefab", null);
 		}
 
 		static void Lengths()
@@ -401,6 +403,8 @@ namespace Host
 			SetUnitInfo info = C<SetUnitInfo>("setUnitInfo");
 			w.Button(info, "PressOK");
 			ToggleGroup priority = w.Group(w["setUnitInfo"], "SupplyPriority");
+			info.supplyPriority = priority.gameObject;
+			foreach (Toggle t in new[] { info.supplyZero, info.supplyOne, info.supplyTwo }) t.transform.SetParent(priority.transform);
 			w.Toggle(info.supplyZero, info, "pressZero", priority);
 			w.Toggle(info.supplyOne, info, "pressOne", priority);
 			w.Toggle(info.supplyTwo, info, "pressTwo", priority);
@@ -477,6 +481,8 @@ namespace Host
 				if (inf.sector1 == null || !unit.GetComponent<Renderer>().enabled || inf.unitStatus != 1) continue;
 				Sector s = inf.sector1.GetComponent<Sector>();
 				yield return "unit " + inf.unitName2 + " (" + (inf.allied ? "Allies" : "Axis") + ") at " + s.sectorX + " " + s.sectorY;
+				foreach (GameObject marker in new[] { inf.unitDigInIndicator, inf.unitDefendIndicator, inf.unitRestIndicator, inf.unitMovementTag, inf.unitSupplyTag, inf.unitEliteTag })
+					if (marker != null && marker.GetComponent<Renderer>().enabled) yield return "marker " + marker.GetComponent<Renderer>().material.mainTexture.name + " on " + inf.unitName2;
 			}
 			var marks = new SortedDictionary<string, List<string>>();
 			foreach (GameObject hex in Hexes)
@@ -489,6 +495,15 @@ namespace Host
 				list.Add(s.sectorX + " " + s.sectorY);
 			}
 			foreach (var mark in marks) yield return mark.Key + ": " + string.Join(", ", mark.Value);
+			foreach (GameObject hex in Hexes)
+				if (hex.GetComponent<Sector>().supplyPrefab != null) yield return "supply crate at " + hex.GetComponent<Sector>().sectorX + " " + hex.GetComponent<Sector>().sectorY;
+			for (int i = 0; m.objectives != null && i < m.objectives.Length; i++)
+			{
+				GameObject flag = m.objectives[i];
+				if (flag == null || !flag.GetComponent<Renderer>().enabled) continue;
+				Sector s = m.objectiveSector[i].GetComponent<Sector>();
+				yield return "flag " + flag.GetComponent<Renderer>().material.mainTexture?.name + " at " + s.sectorX + " " + s.sectorY;
+			}
 			if (m.selectedUnit != null) yield return "selected: " + m.selectedUnit.GetComponent<Infantry>().unitName2;
 			Camera cam = Camera.main;
 			yield return "camera at " + cam.transform.position + " fov " + cam.fieldOfView.ToString("0") + " tilt " + cam.transform.rotation.tiltX.ToString("0");

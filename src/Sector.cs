@@ -83,13 +83,13 @@ public class Sector : MonoBehaviour {
 		if (sectorX < 17-tempD && sectorY > 0) {
 			adjacentHex[1] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY-1];
 		}
-		if (sectorX < 17-tempD && sectorY < 96) {
+		if (sectorX < 17-tempD && sectorY < 97) {
 			adjacentHex[2] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY+1];
 		}
-		if (sectorY < 95) {
+		if (sectorY < 96) {
 			adjacentHex[3] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX, sectorY+2];
 		}
-		if (sectorX >= tempC && sectorY < 96) {
+		if (sectorX >= tempC && sectorY < 97) {
 			adjacentHex[4] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-tempC, sectorY+1];
 		}
 		if (sectorX >= tempC && sectorY > 0) {

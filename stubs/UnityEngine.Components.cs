@@ -55,7 +55,8 @@ namespace UnityEngine
 				if (!own) { shared = new Material(shared); own = true; }
 				return shared;
 			}
-			set { shared = value; own = true; }
+			// The engine copies an assigned material on the next read when other renderers use it.
+			set { shared = value; own = false; }
 		}
 
 		public Material sharedMaterial { get { return shared; } set { shared = value; own = false; } }
