@@ -111,6 +111,7 @@ namespace Host
 			w.Role(units, "unitControl");
 
 			Lengths();
+			LogisticsRows();
 			foreach (Component c in toFill.ToList()) w.Fill(c);
 			Buttons();
 			InitialState();
@@ -159,6 +160,21 @@ namespace Host
 			w.Length("Settings.objectiveTitle", 5);
 			w.Length("Settings.axisObjectiveScore", 5);
 			w.Length("Settings.alliesObjectiveScore", 5);
+		}
+
+		static void LogisticsRows()
+		{
+			// The report switches each row on and off through the parent of its texts and images.
+			SetLogistics report = C<SetLogistics>("setLogistics");
+			GameObject[] rows = new GameObject[8];
+			for (int i = 0; i < rows.Length; i++) rows[i] = Obj("Row" + i, false, w["setLogistics"]);
+			foreach (FieldInfo f in typeof(SetLogistics).GetFields())
+			{
+				if (f.FieldType != typeof(Text[]) && f.FieldType != typeof(Image[])) continue;
+				Array a = Array.CreateInstance(f.FieldType.GetElementType(), rows.Length);
+				for (int i = 0; i < rows.Length; i++) a.SetValue(w.Blank(f.FieldType.GetElementType(), f.Name + i, rows[i]), i);
+				f.SetValue(report, a);
+			}
 		}
 
 		// Template hexes and prefabs ------------------------------------------------------------------
@@ -412,7 +428,11 @@ namespace Host
 			w.Button(C<SetGameOver>("setGameOver"), "ViewMapButton");
 			w.Button(C<SetViewMap>("setViewMap"), "OKButton");
 			SetLogistics logistics = C<SetLogistics>("setLogistics");
-			foreach (string m in new[] { "PreviousButton", "NextButton", "OkButton" }) w.Button(logistics, m);
+			logistics.previousButton.gameObject.name = "PreviousButton";
+			logistics.previousButton.onClick.AddListener(logistics.PreviousButton);
+			logistics.nextButton.gameObject.name = "NextButton";
+			logistics.nextButton.onClick.AddListener(logistics.NextButton);
+			w.Button(logistics, "OkButton");
 
 			SetInstructions instructions = C<SetInstructions>("setInstructions");
 			instructions.pageView = new GameObject[4];

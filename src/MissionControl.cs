@@ -1870,14 +1870,14 @@ public class MissionControl : MonoBehaviour {
 		
 		newsTicker.GetComponent<SetTickerTape>().newsText.text = string.Empty;
 		
-		// Objectives 0 and 3 start each game in Allied hands. This repeats the set-up in Start.
+		// Objectives 0 and 3 start each game in Allied hands, the others in Axis hands as the scene
+		// sets them. This repeats the set-up in Start.
+		foreach(GameObject objSector in objectiveSector) objSector.GetComponent<Sector>().alliedOwned = false;
 		objectiveSector[0].GetComponent<Sector>().alliedOwned = true;
 		objectiveSector[3].GetComponent<Sector>().alliedOwned = true;
 		unitSelector.transform.position = new Vector3(-10000, -10000, -10000);
 		selectedUnit = null;
 		selectedHex = null;
-		
-		setCommandBar.GetComponent<SetCommandBar>().DisplayCommandBox();
 		
 		dateDay = 17;
 		dateMonth = 9;
@@ -1890,6 +1890,8 @@ public class MissionControl : MonoBehaviour {
 		playerTurnNo = 0;
 		alliedTurn = true;
 		mapEnabled = false;
+		
+		setCommandBar.GetComponent<SetCommandBar>().DisplayCommandBox();
 		
 		if(GoHome == true) {
 			homeScreen.SetActive(true);
