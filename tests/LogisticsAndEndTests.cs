@@ -13,7 +13,7 @@ public class LogisticsAndEndTests
 	static void PlayUntil(Host.Session s, System.Func<bool> done)
 	{
 		for (int i = 0; i < 100 && !done(); i++)
-			s.Execute(GameObject.Find("OKButton") != null ? "click OKButton" : "click NextPhaseButton");
+			s.Execute(s.Screen().Contains("<OKButton>") ? "click OKButton" : "click NextPhaseButton");
 		Assert.True(done());
 	}
 
