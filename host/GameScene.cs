@@ -87,7 +87,7 @@ namespace Host
 			Panel<SetResumeGame>("SetResumeGame", false, "resumeGameScreen");
 			Panel<GameSettings>("GameSettings", false, "gameSettings", "setGameSettings", "gameSettingsCanvas", "gameSettingsScreen");
 			Panel<SetCommandBar>("SetCommandBar", false, "setCommandBar", "commandBar");
-			Panel<SetCombat>("SetCombat", false, "setCombat", "combatCanvas");
+			Panel<SetCombat>("SetCombat", false, "setCombat", "combatCanvas", "combatScreen");
 			Panel<SetUnitInfo>("SetUnitInfo", false, "setUnitInfo", "unitInfoCanvas", "unitInfoWindow");
 			Panel<SetGameInfo>("SetGameInfo", false, "setGameInfo", "gameInfoCanvas");
 			Panel<SetInstructions>("SetInstructions", false, "setInstructions", "instructionsCanvas", "instructionsScreen");
@@ -100,6 +100,7 @@ namespace Host
 			Panel<SetSplash>("SetSplash", false, "setSplash");
 			Panel<SetTutorial>("SetTutorial", true, "tutorial", "tutorialCanvas", "tutorialScreen");
 			Panel<SetTickerTape>("NewsTicker", true, "newsTicker");
+			w.Role(Obj("MultiplayerScreen", false), "multiPlayerScreen"); // stands for the online screen (closed) until it is built
 			ClassRoles();
 
 			Templates();
@@ -130,6 +131,8 @@ namespace Host
 			w.ClassRole("NewGame.newGameWindow", w["newGameScreen"]);
 			w.ClassRole("MissionControl.newGameWindow", w["newGameScreen"]);
 			w.ClassRole("MissionControl.logisticsWindow", w["logisticsWindow"]);
+			w.ClassRole("Sector.supplyPrefab", null); // a hex holds no crate until one is dropped
+			w.ClassRole("GameHelp.saveLoadScreen", w["resumeGameScreen"]);
 		}
 
 		static void Lengths()
@@ -159,6 +162,7 @@ namespace Host
 			w.Length("Settings.objectiveTitle", 5);
 			w.Length("Settings.axisObjectiveScore", 5);
 			w.Length("Settings.alliesObjectiveScore", 5);
+			for (int i = 0; i < 8; i++) w.Length("GameHelp.help" + i, 7); // one per screen
 		}
 
 		// Template hexes and prefabs ------------------------------------------------------------------
@@ -381,7 +385,7 @@ namespace Host
 			save.confirmOverwrite = confirm;
 
 			SetResumeGame resume = C<SetResumeGame>("resumeGameScreen");
-			for (int i = 0; i < 4; i++) { int n = i; resume.pickGame[i].onClick.AddListener(() => resume.SetLoad(n)); }
+			for (int i = 0; i < 4; i++) { int n = i + 1; resume.pickGame[i].onClick.AddListener(() => resume.SetLoad(n)); }
 			w.Button(resume, "BackButton");
 
 			SetCommandBar bar = C<SetCommandBar>("setCommandBar");
@@ -401,6 +405,7 @@ namespace Host
 			SetUnitInfo info = C<SetUnitInfo>("setUnitInfo");
 			w.Button(info, "PressOK");
 			ToggleGroup priority = w.Group(w["setUnitInfo"], "SupplyPriority");
+			info.supplyPriority = priority.gameObject;
 			w.Toggle(info.supplyZero, info, "pressZero", priority);
 			w.Toggle(info.supplyOne, info, "pressOne", priority);
 			w.Toggle(info.supplyTwo, info, "pressTwo", priority);
@@ -452,6 +457,7 @@ namespace Host
 		static void InitialState()
 		{
 			C<MissionControl>("missionControl").turnStartBox.enabled = false;
+			C<GameHelp>("gameHelp").helpButton.enabled = true;
 			MakePrefabs();
 		}
 

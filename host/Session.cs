@@ -56,7 +56,7 @@ namespace Host
 					case "hex": Hex(int.Parse(w[1]), int.Parse(w[2])); break;
 					case "mouse": MouseClick(F(w[1]), F(w[2]), false); break;
 					case "drag": Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
-					case "hold": Hold(w[1], F(w[2]), F(w[3])); break;
+					case "hold": float held = F(w[Math.Max(3, w.Length - 1)]); Hold(string.Join(" ", w, 1, w.Length - 3), F(w[w.Length - 2]), held); break;
 					case "pinch": Pinch(F(w[1])); break;
 					case "wait": Engine.RunSeconds(F(w[1])); break;
 					case "show": Settle(); shown.Clear(); return Changes();
@@ -126,7 +126,7 @@ namespace Host
 			if (button != null) Engine.Run(button.onClick.Invoke);
 			else if (toggle != null) Engine.Run(() => toggle.isOn = toggle.group != null || !toggle.isOn);
 			else if (Engine.HasMethod(go, "OnClick")) Engine.SendMessage(go, "OnClick");
-			else throw new ArgumentException(name + " takes no click");
+			else if (go.GetComponent<Text>() == null && go.GetComponent<Image>() == null) throw new ArgumentException(name + " takes no click");
 		}
 
 		static void MouseUpFrame(Vector3 at, bool overUI)
@@ -151,6 +151,8 @@ namespace Host
 		void Type(string name, string text)
 		{
 			if (name.Contains("#")) { GUI.typed[name] = text; return; }
+			Slider slider = FindActive(name).GetComponent<Slider>();
+			if (slider != null) { Engine.Run(() => slider.value = F(text)); return; }
 			InputField field = FindActive(name).GetComponent<InputField>();
 			if (field == null) throw new ArgumentException(name + " is not an input field");
 			Engine.Run(() => field.Type(text));
@@ -194,7 +196,8 @@ namespace Host
 		{
 			const int steps = 10;
 			float step = pixels / 2 / steps;
-			Vector2 a = new Vector2(600, 360), b = new Vector2(680, 360);
+			float gap = 80 + Math.Max(0, -pixels); // fingers that close by more than 80 pixels start further apart
+			Vector2 a = new Vector2(640 - gap / 2, 360), b = new Vector2(640 + gap / 2, 360);
 			for (int i = 0; i < steps; i++)
 			{
 				a = new Vector2(a.x - step, a.y);
@@ -226,6 +229,8 @@ namespace Host
 				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text);
 				GUIText gt = go.GetComponent<GUIText>();
 				if (gt != null && gt.enabled && !string.IsNullOrEmpty(gt.text)) lines.Add(go.name + ": " + gt.text);
+				Slider slider = go.GetComponent<Slider>();
+				if (slider != null) lines.Add(go.name + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
 				InputField input = go.GetComponent<InputField>();
 				if (input != null) lines.Add(go.name + ": [" + input.text + "]");
 				Toggle toggle = go.GetComponent<Toggle>();

@@ -40,9 +40,20 @@ public class GameHelp : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Called after helpOn changes, so it is meant to read the new value.
+	/// Called after helpOn changes, and reads the new value.
 	/// </summary>
 	void ShowHelp(){
 		int setScreen = 0;
+		if (homeScreen.activeSelf) { setScreen = 1; }
+		if (saveLoadScreen.activeSelf) { setScreen = 2; }
+		if (gameSettings.activeSelf) { setScreen = 3; }
+		if (newGameScreen.activeSelf) { setScreen = 4; }
+		if (multiPlayerScreen.activeSelf) { setScreen = 5; }
+		if (combatScreen.activeSelf) { setScreen = 6; }
+		foreach (GUITexture[] help in new GUITexture[][] { help0, help1, help2, help3, help4, help5, help6, help7 }) {
+			for (int i = 0; i < help.Length; i++) {
+				help[i].enabled = helpOn && i == setScreen;
+			}
+		}
 	}
 }

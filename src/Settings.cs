@@ -501,8 +501,8 @@ public class Settings : MonoBehaviour
 				newGame.GetComponent<NewGame>().scenarioNo = scenario;
 				missionControl.GetComponent<MissionControl>().playerCount = playerCount;
 				missionControl.GetComponent<MissionControl>().playerTurnNo = playerTurnNo;
-                missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().CreateUnitList();
 				missionControl.GetComponent<MissionControl>().computerAllies = computerAllies;
+                missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().CreateUnitList();
 				missionControl.GetComponent<MissionControl>().alliesTurnScore = allyScore;
 				missionControl.GetComponent<MissionControl>().axisTurnScore = axisScore;
 				missionControl.GetComponent<MissionControl>().turnPhase=phase;
