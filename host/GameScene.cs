@@ -87,7 +87,7 @@ namespace Host
 			Panel<SetResumeGame>("SetResumeGame", false, "resumeGameScreen");
 			Panel<GameSettings>("GameSettings", false, "gameSettings", "setGameSettings", "gameSettingsCanvas", "gameSettingsScreen");
 			Panel<SetCommandBar>("SetCommandBar", false, "setCommandBar", "commandBar");
-			Panel<SetCombat>("SetCombat", false, "setCombat", "combatCanvas");
+			Panel<SetCombat>("SetCombat", false, "setCombat", "combatCanvas", "combatScreen");
 			Panel<SetUnitInfo>("SetUnitInfo", false, "setUnitInfo", "unitInfoCanvas", "unitInfoWindow");
 			Panel<SetGameInfo>("SetGameInfo", false, "setGameInfo", "gameInfoCanvas");
 			Panel<SetInstructions>("SetInstructions", false, "setInstructions", "instructionsCanvas", "instructionsScreen");
@@ -100,6 +100,7 @@ namespace Host
 			Panel<SetSplash>("SetSplash", false, "setSplash");
 			Panel<SetTutorial>("SetTutorial", true, "tutorial", "tutorialCanvas", "tutorialScreen");
 			Panel<SetTickerTape>("NewsTicker", true, "newsTicker");
+			w.Role(Obj("MultiplayerScreen", false), "multiPlayerScreen"); // stands for the online screen (closed) until it is built
 			ClassRoles();
 
 			Templates();
@@ -135,6 +136,7 @@ namespace Host
 			w.ClassRole("MissionControl.logisticsWindow", w["logisticsWindow"]);
 			// A hex's supplyPrefab holds the crate dropped on it, none at the start.
 			w.ClassRole("Sector.supplyPrefab", null);
+			w.ClassRole("GameHelp.saveLoadScreen", w["resumeGameScreen"]);
 		}
 
 		static void Lengths()
@@ -164,6 +166,7 @@ namespace Host
 			w.Length("Settings.objectiveTitle", 5);
 			w.Length("Settings.axisObjectiveScore", 5);
 			w.Length("Settings.alliesObjectiveScore", 5);
+			for (int i = 0; i < 8; i++) w.Length("GameHelp.help" + i, 7); // one per screen
 		}
 
 		static void LogisticsRows()
@@ -401,7 +404,7 @@ namespace Host
 			save.confirmOverwrite = confirm;
 
 			SetResumeGame resume = C<SetResumeGame>("resumeGameScreen");
-			for (int i = 0; i < 4; i++) { int n = i; resume.pickGame[i].onClick.AddListener(() => resume.SetLoad(n)); }
+			for (int i = 0; i < 4; i++) { int n = i + 1; resume.pickGame[i].onClick.AddListener(() => resume.SetLoad(n)); }
 			w.Button(resume, "BackButton");
 
 			SetCommandBar bar = C<SetCommandBar>("setCommandBar");
@@ -594,6 +597,7 @@ namespace Host
 		static void InitialState()
 		{
 			C<MissionControl>("missionControl").turnStartBox.enabled = false;
+			C<GameHelp>("gameHelp").helpButton.enabled = true;
 			MakePrefabs();
 		}
 
