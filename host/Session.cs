@@ -230,6 +230,8 @@ namespace Host
 				if (input != null) lines.Add(go.name + ": [" + input.text + "]");
 				Toggle toggle = go.GetComponent<Toggle>();
 				if (toggle != null && toggle.interactable) lines.Add(go.name + ": " + (toggle.isOn ? "[x]" : "[ ]"));
+				Slider slider = go.GetComponent<Slider>();
+				if (slider != null) lines.Add(go.name + ": " + slider.value.ToString("0.#", CultureInfo.InvariantCulture) + " of " + slider.maxValue.ToString("0.#", CultureInfo.InvariantCulture));
 				Button button = go.GetComponent<Button>();
 				if (button != null && button.enabled && button.interactable && Interactable(go)) lines.Add("<" + go.name + ">");
 			}

@@ -209,7 +209,7 @@ public class Combat : MonoBehaviour {
 			}
 		}
 		if (isFlanked) {
-			defenderModifier = -15;
+			defenderModifier = defenderModifier - 15;
 		}			
 	}
 	
@@ -516,7 +516,7 @@ public class Combat : MonoBehaviour {
 					missionControl.GetComponent<GameStats>().alliedEliteUnits = missionControl.GetComponent<GameStats>().alliedEliteUnits + 1;
 				}
 			}
-		} else if (combatPhase == 3 && defenderDamage > attackerDamage && (!attackerDestroyed)) {
+		} else if (combatPhase == combatTotal && defenderDamage > attackerDamage && (!attackerDestroyed)) {
 			defenderUnit.GetComponent<Infantry>().morale = defenderUnit.GetComponent<Infantry>().morale + 1;
 			defenderUnit.GetComponent<Infantry>().victoryCnt = defenderUnit.GetComponent<Infantry>().victoryCnt + 1;
 			if (defenderUnit.GetComponent<Infantry>().victoryCnt == 5 && defenderUnit.GetComponent<Infantry>().range == 1) {

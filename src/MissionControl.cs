@@ -1722,6 +1722,7 @@ public class MissionControl : MonoBehaviour {
 		} else if (gameSettings.GetComponent<GameSettings>().difficultSet == 3) {
 			totalAssaultPoints = 100;
 		}
+		usedAssaultPoints = totalAssaultPoints;
 
 		foreach(GameObject enemyRef in unitControl.GetComponent<UnitControl>().allUnits) {
 			if(enemyRef.GetComponent<Infantry>().allied != alliedTurn) {

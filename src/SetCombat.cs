@@ -224,7 +224,7 @@ public class SetCombat : MonoBehaviour
 
 		// Redisplay the command bar
 		commandBar.GetComponent<SetCommandBar> ().DisplayButtons ();
-		missionControl.GetComponent<MissionControl> ().RefreshUnitDisplayThread ();
+		missionControl.GetComponent<MissionControl> ().StartCoroutine (missionControl.GetComponent<MissionControl> ().RefreshUnitDisplayThread ());
 
 		// Reset hit opacity
 		for (int count = 0; count < 3; count++) {
