@@ -233,8 +233,6 @@ namespace Host
 				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text);
 				GUIText gt = go.GetComponent<GUIText>();
 				if (gt != null && gt.enabled && !string.IsNullOrEmpty(gt.text)) lines.Add(go.name + ": " + gt.text);
-				Slider slider = go.GetComponent<Slider>();
-				if (slider != null) lines.Add(go.name + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
 				InputField input = go.GetComponent<InputField>();
 				if (input != null) lines.Add(go.name + ": [" + input.text + "]");
 				Toggle toggle = go.GetComponent<Toggle>();
