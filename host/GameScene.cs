@@ -100,7 +100,7 @@ namespace Host
 			Panel<SetSplash>("SetSplash", false, "setSplash");
 			Panel<SetTutorial>("SetTutorial", true, "tutorial", "tutorialCanvas", "tutorialScreen");
 			Panel<SetTickerTape>("NewsTicker", true, "newsTicker");
-			w.Role(Obj("MultiplayerScreen", false), "multiPlayerScreen"); // stands for the online screen (closed) until it is built
+			w.Role(Obj("MultiplayerScreen", false), "multiPlayerScreen"); // GameHelp reads it by activeSelf; the online panels stay active and hide by CanvasGroup
 			ClassRoles();
 
 			Templates();
