@@ -316,42 +316,19 @@ namespace Parse
         private const string InstallationClass = "_Installation";
         internal static readonly object Gate = new object();
 
-        private static string FilePath
-        {
-            get { return Path.Combine(StandIn.Settings.DataFolder, "parse.json"); }
-        }
-
         internal static JsonData Load()
         {
-            string path = FilePath;
-            if (File.Exists(path))
-            {
-                string text = File.ReadAllText(path);
-                if (text.Trim().Length > 0)
-                {
-                    JsonData root = JsonMapper.ToObject(text);
-                    if (root != null && root.IsObject)
-                        return root;
-                }
-            }
-            return NewObject();
+            return StandIn.DataFile.Load("parse.json");
         }
 
         internal static void Save(JsonData root)
         {
-            string path = FilePath;
-            var writer = new JsonWriter { PrettyPrint = true };
-            root.ToJson(writer);
-            string temp = path + ".tmp";
-            File.WriteAllText(temp, writer.ToString());
-            File.Move(temp, path, true);
+            StandIn.DataFile.Save("parse.json", root);
         }
 
         internal static JsonData NewObject()
         {
-            var data = new JsonData();
-            data.SetJsonType(JsonType.Object);
-            return data;
+            return StandIn.DataFile.NewObject();
         }
 
         internal static JsonData Table(JsonData root, string className, bool create)

@@ -22,7 +22,7 @@ namespace Steamworks
             {
                 lock (Gate)
                 {
-                    JsonData stats = Section(Load(), "stats");
+                    JsonData stats = Section(StandIn.DataFile.Load(FileName), "stats");
                     if (stats.ContainsKey(name) && stats[name] != null && stats[name].IsInt)
                         data = (int)stats[name];
                 }
@@ -50,11 +50,9 @@ namespace Steamworks
             {
                 lock (Gate)
                 {
-                    JsonData root = Load();
+                    JsonData root = StandIn.DataFile.Load(FileName);
                     Section(root, section)[name] = value;
-                    var writer = new JsonWriter { PrettyPrint = true };
-                    root.ToJson(writer);
-                    File.WriteAllText(FilePath, writer.ToString());
+                    StandIn.DataFile.Save(FileName, root);
                 }
                 return true;
             }
@@ -64,37 +62,12 @@ namespace Steamworks
             }
         }
 
-        private static string FilePath
-        {
-            get { return Path.Combine(StandIn.Settings.DataFolder, "steam.json"); }
-        }
-
-        private static JsonData Load()
-        {
-            string path = FilePath;
-            if (File.Exists(path))
-            {
-                string text = File.ReadAllText(path);
-                if (text.Trim().Length > 0)
-                {
-                    JsonData root = JsonMapper.ToObject(text);
-                    if (root != null && root.IsObject)
-                        return root;
-                }
-            }
-            var empty = new JsonData();
-            empty.SetJsonType(JsonType.Object);
-            return empty;
-        }
+        private const string FileName = "steam.json";
 
         private static JsonData Section(JsonData root, string name)
         {
             if (!root.ContainsKey(name) || root[name] == null || !root[name].IsObject)
-            {
-                var section = new JsonData();
-                section.SetJsonType(JsonType.Object);
-                root[name] = section;
-            }
+                root[name] = StandIn.DataFile.NewObject();
             return root[name];
         }
     }
