@@ -20,6 +20,7 @@ namespace Host
 		static SceneBuilder b;
 		static SceneWiring w;
 		static readonly List<Component> toFill = new List<Component>();
+		static readonly List<GameObject> prefabs = new List<GameObject>();
 
 		static T Add<T>(GameObject go) where T : Component, new()
 		{
@@ -43,6 +44,7 @@ namespace Host
 			b = builder;
 			w = new SceneWiring(b);
 			toFill.Clear();
+			prefabs.Clear();
 			JsonData data = JsonMapper.ToObject(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameScene.json")));
 
 			// The controllers, in the scene's order: MissionControl first.
@@ -197,6 +199,7 @@ namespace Host
 		{
 			GameObject go = Textured(name);
 			if (tag != null) go.tag = tag;
+			prefabs.Add(go);
 			return go;
 		}
 
@@ -232,8 +235,7 @@ namespace Host
 
 		static void MakePrefabs()
 		{
-			foreach (string n in new[] { "healthPrefab", "movementTag", "supplyTag", "eliteTag", "smokePrefab", "objectivePrefab", "digInPrefab", "defendPrefab", "restPrefab", "explosion", "subordPrefab", "peerSelector", "targetPrefab", "supplyPrefab" })
-				Engine.MakePrefab(w[n]);
+			foreach (GameObject prefab in prefabs) Engine.MakePrefab(prefab);
 		}
 
 		// The unit types, the map and the units ------------------------------------------------------
