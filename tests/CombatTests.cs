@@ -3,6 +3,7 @@ using StandIn;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 [Collection("engine")]
 public class CombatTests
@@ -32,8 +33,6 @@ public class CombatTests
 		s.Execute("click SetConfirmAction/OKButton");
 		return s;
 	}
-
-	static Infantry Unit(int id) { return GameObject.Find("Unit" + id).GetComponent<Infantry>(); }
 
 	[Fact]
 	public void PlayerAttacksFromAMarkedUnitThroughTheCombatWindow()

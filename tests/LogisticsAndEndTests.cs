@@ -3,11 +3,11 @@ using System.Linq;
 using LitJson;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 [Collection("engine")]
 public class LogisticsAndEndTests
 {
-	static Infantry Unit(int id) { return GameObject.Find("Unit" + id).GetComponent<Infantry>(); }
 
 	/// <summary>Ends phases and turns (turn window, confirmations) until the condition holds.</summary>
 	static void PlayUntil(Host.Session s, System.Func<bool> done)

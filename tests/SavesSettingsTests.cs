@@ -1,11 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 [Collection("engine")]
 public class SavesSettingsTests
 {
-	static Infantry Unit(int id) { return GameObject.Find("Unit" + id).GetComponent<Infantry>(); }
 
 	[Fact]
 	public void EachOrderIsSavedAndResumingRestoresThePlayThatGoesOn()

@@ -51,5 +51,7 @@ public static class TestGame
 		return Host.Session.FindActive(name).GetComponent<T>();
 	}
 
+	public static Infantry Unit(int id) { return UnityEngine.GameObject.Find("Unit" + id).GetComponent<Infantry>(); }
+
 	public static MissionControl Mission { get { return UnityEngine.GameObject.Find("MissionControl").GetComponent<MissionControl>(); } }
 }

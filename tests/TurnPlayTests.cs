@@ -2,13 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 [Collection("engine")]
 public class TurnPlayTests
 {
 	static bool Open(string panel) { return GameObject.Find(panel) != null; }
-
-	static Infantry Unit(int id) { return GameObject.Find("Unit" + id).GetComponent<Infantry>(); }
 
 	static string Line(List<string> lines, string start) { return lines.SingleOrDefault(l => l.StartsWith(start)) ?? ""; }
 
