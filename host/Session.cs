@@ -233,6 +233,8 @@ namespace Host
 				if (text != null && text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add(go.name + ": " + text.text);
 				GUIText gt = go.GetComponent<GUIText>();
 				if (gt != null && gt.enabled && !string.IsNullOrEmpty(gt.text)) lines.Add(go.name + ": " + gt.text);
+				GUITexture image = go.GetComponent<GUITexture>();
+				if (image != null && image.enabled) lines.Add(go.name + ": (image)");
 				InputField input = go.GetComponent<InputField>();
 				if (input != null) lines.Add(go.name + ": [" + input.text + "]");
 				Toggle toggle = go.GetComponent<Toggle>();

@@ -160,7 +160,7 @@ namespace StandIn
 			if (t.IsFaulted) Fail(t.Exception.InnerException is TargetInvocationException tie ? tie.InnerException : t.Exception.InnerException);
 		}
 
-		public static bool Busy { get { return coroutines.Any(c => !c.done) || pendingRequests.Any(r => !r.isDone); } }
+		public static bool Busy { get { return coroutines.Any(c => !c.done) || pendingRequests.Count > 0; } }
 
 		public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 

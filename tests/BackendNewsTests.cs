@@ -70,7 +70,9 @@ public class BackendNewsTests
 		Assert.Contains("open URL: https://www.lorredor.example/?ref=Arnhem", s.Execute("click LogoButton"));
 		Assert.Contains("PlayButton: Play", s.Execute("click MoreGamesBack"));
 		Assert.Equal("Menus", Engine.LoadedLevelName);
-		Assert.Contains("<NewGameClicked>", s.Execute("click PlayButton"));
+		var game = s.Execute("click PlayButton");
+		Assert.Contains("<NewGameClicked>", game);
+		Assert.Contains("UnreadCount: 3", game);
 		Assert.Equal("ArnhemGame", Engine.LoadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}

@@ -114,10 +114,11 @@ public class SavesSettingsTests
 	{
 		Host.Session s = TestHost.NewSession();
 		s.Load("ArnhemGame");
-		s.Execute("click helpButton");
+		Assert.Contains("help01: (image)", s.Execute("click helpButton"));
 		Assert.Equal(Help(1), Shown());
 		s.Execute("click helpButton");
 		Assert.Empty(Shown());
+		Assert.DoesNotContain("help01: (image)", s.Screen());
 		s.Execute("click SettingsButtonClicked");
 		s.Execute("click helpButton");
 		Assert.Equal(Help(3), Shown());
