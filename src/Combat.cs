@@ -829,10 +829,9 @@ public class Combat : MonoBehaviour {
 	}
 	
 	public void CancelCombat(int _type) {
-		// Cancelling in phase 1 ends combat with no counterfire, and EndCombat then charges no
-		// supply.
+		// Cancelling in phase 1 fires nothing: a phase-1 retreat ends the combat at once in
+		// SetCombat, and EndCombat then charges no supply.
 		if (combatPhase == 1) {
-			EndCombat();
 			return;
 		}			
 		if (_type == 0) {  // Defender as attacker		

@@ -387,10 +387,12 @@ public class GameSettings : MonoBehaviour {
         if (userSetting[8] == "yes")
         {
             logisticsOn = true;
+            logisicsToggle.isOn = true;
         }
         else
         {
             logisticsOn = false;
+            logisicsToggle.isOn = false;
         }
 
         // Anything but "no" counts as 2D, so an unexpected value falls back to the flat map.

@@ -207,8 +207,6 @@ public class NewGameScreen : MonoBehaviour
 			{
 				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped east of the Dutch town of Grave. The Axis mission is to defend the bridge in the town until midnight, ensuring that it's held before the expected arrival of XXX Corps. Allies need 400 points at 0400 hours on 18/09.");
 			}
-			// Grave ends at 0400 on day 18 here, while UpdateScenarioText sets 0000 for the same
-			// scenario.
 			missionControl.GetComponent <MissionControl>().endHour = 4;
 			missionControl.GetComponent <MissionControl>().endDay = 18;
 			// Three and four players are only offered in Market Garden, so a 3 or 4 selection
@@ -324,14 +322,14 @@ public class NewGameScreen : MonoBehaviour
 			scenarioTitle.text = ("Grave, September 17th 1944 (5 turns)");
 			if (axisHelpFlag)
 			{
-				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped east of the Dutch town of Grave. Their mission is to capture the bridge in the town by midnight, ensuring that it's clear for the expected arrival of XXX Corps. Allies need 400 points at 0000 hours on 18/09.");
+				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped east of the Dutch town of Grave. Their mission is to capture the bridge in the town by midnight, ensuring that it's clear for the expected arrival of XXX Corps. Allies need 400 points at 0400 hours on 18/09.");
 			}
 			else
 			{
-				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped east of the Dutch town of Grave. The Axis mission is to defend the bridge in the town until midnight, ensuring that it's held before the expected arrival of XXX Corps. Allies need 400 points at 0000 hours on 18/09.");
+				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped east of the Dutch town of Grave. The Axis mission is to defend the bridge in the town until midnight, ensuring that it's held before the expected arrival of XXX Corps. Allies need 400 points at 0400 hours on 18/09.");
 			}
 			
-			missionControl.GetComponent <MissionControl>().endHour = 0;
+			missionControl.GetComponent <MissionControl>().endHour = 4;
 			missionControl.GetComponent <MissionControl>().endDay = 18;
 			
 			break;

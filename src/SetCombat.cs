@@ -168,6 +168,10 @@ public class SetCombat : MonoBehaviour
 
 	public void PressRetreat ()
 	{
+		if (combatControl.GetComponent<Combat> ().combatPhase == 1) {
+			EndCombat ();
+			return;
+		}
 		combatControl.GetComponent<Combat> ().CancelCombat (0);
 		combatControl.GetComponent<Combat> ().combatPhase = 3;
 		NextPhase ();

@@ -750,6 +750,10 @@ public class SetCommandBar : MonoBehaviour
 		if(missionControl.GetComponent<MissionControl>().undoUnit == null)
 			comButton[11].interactable = false;
 
+		//Can't undo unit if there are two players.
+		if(missionControl.GetComponent<MissionControl>().playerCount > 1)
+			comButton[11].interactable = false;
+
 		//If no unit is selected, disable those buttons
 		if(selectedUnit == null)
 		{
@@ -778,10 +782,6 @@ public class SetCommandBar : MonoBehaviour
 			comButton[3].interactable = false;
 			comButton[4].interactable = false;
 		}
-
-		//Can't undo unit if there are two players.
-		if(missionControl.GetComponent<MissionControl>().playerCount > 1)
-			comButton[11].interactable = false;
 	}
 
 	//Determines when in-game buttons are disabled

@@ -50,9 +50,6 @@ public class SetGameOver : MonoBehaviour
 		missionControl.GetComponent<MissionControl>().gameOver = true;
 		missionControl.GetComponent<MissionControl>().settingsWindow.GetComponent<Settings>().SaveGame(true);
 		missionControl.GetComponent<MissionControl>().gameOver = false;
-		// The argument is true only for an offline game.
-		missionControl.GetComponent<MissionControl>().CloseDownGame(!missionControl.GetComponent<MissionControl>().onlineGame);
-
 		// Offline games remove this slot's PlayerPrefs entry, so the finished game no longer shows
 		// as resumable; online games keep it.
 		if(!missionControl.GetComponent<MissionControl>().onlineGame)
@@ -60,6 +57,8 @@ public class SetGameOver : MonoBehaviour
 			string strDeleteFile = "Arnhem" + missionControl.GetComponent<MissionControl>().settingsWindow.GetComponent<Settings>().saveGameNo.ToString() + ".txt";
 			PlayerPrefs.DeleteKey(strDeleteFile);
 		}
+		// The argument is true only for an offline game.
+		missionControl.GetComponent<MissionControl>().CloseDownGame(!missionControl.GetComponent<MissionControl>().onlineGame);
 		
 		gameObject.SetActive(false);
 	}

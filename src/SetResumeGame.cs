@@ -50,12 +50,6 @@ public class SetResumeGame : MonoBehaviour
 		missionControl.GetComponent<MissionControl>().DisplayTurnBox();
 		missionControl.GetComponent<MissionControl>().RefreshUnitDisplay();
 		
-		// A save made in phase 0 runs NextTurn at once so the loaded turn continues forward.
-		if(missionControl.GetComponent<MissionControl>().turnPhase == 0)
-		{
-			Debug.Log("Running next turn");
-			missionControl.GetComponent<MissionControl>().NextTurn();
-		}
 		missionControl.GetComponent<MissionControl>().mapEnabled = true;		
 		
 		missionControl.GetComponent<MissionControl>().setCommandBar.SetActive(true);

@@ -98,8 +98,13 @@ public class CombatTests
 	public void FlankedDefenderKeepsItsModifiersAndWinsOnPointsAgainstTwoPhases()
 	{
 		Host.Session s = AxisCombat();
-		s.Execute("hex 8 86");
+		// Retreat in phase 1: the combat ends at once, with no supply spent and the defender unmarked.
+		s.Execute("hex 8 84");
 		s.Execute("hex 7 85");
+		s.Execute("click SetCombat/retreatButton");
+		Assert.Equal((30, 1, true), (Unit(151).supply, Mission.GetComponent<GameStats>().axisAttacks, GameObject.Find("SetCombat") == null));
+		s.Execute("hex 8 86");
+		Assert.Contains("defenderModifiers: 0%", s.Execute("hex 7 85"));
 		s.Execute("click SetCombat/attackButton");
 		// Retreat in phase 2: the defender fires once more and the fight is over.
 		Assert.Contains("phaseText: End Phase", s.Execute("click SetCombat/retreatButton"));

@@ -58,6 +58,9 @@ public class GameSceneTests
 		Assert.Contains("phaseText: Allied Movement Phase", after);
 		s.Execute("wait 2.5");
 		Assert.True(GameObject.Find("SetPhaseSplash") == null);
+		s.Execute("click ObjectivesButton");
+		s.Execute("click SetGameInfo/OKButton");
+		Assert.Equal((18, 4), (TestGame.Mission.endDay, TestGame.Mission.endHour));
 	}
 
 	[Fact]

@@ -117,6 +117,7 @@ public class LogisticsAndEndTests
 		var home = s.Execute("click SetGameOver/OKButton");
 		Assert.Contains("<NewGameClicked>", home);
 		Assert.False(PlayerPrefs.HasKey("Arnhem1.txt"));
+		Assert.DoesNotContain("<resumeButton>", s.Screen());
 		Assert.True(GameObject.Find("SetCommandBar") == null);
 		Assert.Empty(StandIn.Engine.Errors);
 	}

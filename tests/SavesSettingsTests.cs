@@ -51,6 +51,8 @@ public class SavesSettingsTests
 		Assert.True(TestGame.Mission.computerAllies);
 		var units = TestGame.Mission.unitControl.GetComponent<UnitControl>().everyUnit.Select(u => u.GetComponent<Infantry>().unitId);
 		Assert.Equal(new[] { 301, 302, 303, 351, 352, 353 }, units);
+		// The turn window's OK starts the Axis turn with its reinforcements.
+		Assert.Contains("actionPointsText: 1 / 1", s.Execute("click OKButton"));
 	}
 
 	[Fact]
@@ -67,7 +69,7 @@ public class SavesSettingsTests
 		s = new Host.Session();
 		s.Load("ArnhemGame");
 		GameSettings gs = TestGame.Mission.gameSettings.GetComponent<GameSettings>();
-		Assert.Equal((true, true, true, 2, false), (gs.tutorialOn, gs.logisticsOn, gs.tickerOn, gs.difficultSet, gs.map2DOn));
+		Assert.Equal((true, true, true, true, 2, false), (gs.tutorialOn, gs.logisticsOn, gs.logisicsToggle.isOn, gs.tickerOn, gs.difficultSet, gs.map2DOn));
 		Assert.Equal((0.25f, 1f), (TestGame.Mission.GetComponent<AudioSource>().volume, gs.mapScrollSpeed));
 		Assert.Equal(86, Camera.main.transform.rotation.tiltX, 1);
 		s.Execute("click NewGameClicked");

@@ -49,6 +49,10 @@ public class TurnPlayTests
 		var back = s.Execute("hex 8 96");
 		Assert.Contains("actionPointsText: 2 / 4", back);
 		Assert.DoesNotContain(s.Screen(), l => l.StartsWith("unit Bridge Gd"));
+		// Two players: an order can't be undone, even with no unit selected.
+		s.Execute("click DefendButton");
+		s.Execute("hex 5 60");
+		Assert.DoesNotContain("<UndoButton>", s.Screen());
 		Assert.Empty(StandIn.Engine.Errors);
 	}
 
