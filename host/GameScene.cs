@@ -386,13 +386,16 @@ namespace Host
 			NewGameScreen ngs = C<NewGameScreen>("newGameScreen");
 			foreach (string m in new[] { "ScenarioGrave", "ScenarioNijmegen", "ScenarioArnhem", "ScenarioMarketGarden", "NextButton" })
 				w.Button(ngs, m);
+			// One player and the Allies are on at the start, as NewGame starts (NextButton reads the toggles).
+			ngs.playerToggle[0].isOn = true;
+			ngs.alliesToggle.isOn = true;
 			ToggleGroup players = w.Group(w["newGameScreen"], "PlayerGroup");
 			for (int i = 0; i < 4; i++) w.Toggle(ngs.playerToggle[i], ngs, "PlayerCount" + (i + 1), players);
 			ToggleGroup sides = w.Group(w["newGameScreen"], "SideGroup");
 			ngs.alliesToggle.gameObject.name = "AlliesTeam";
 			w.Toggle(ngs.alliesToggle, ngs, "AlliesTeam", sides);
 			w.Toggle(b.Add<Toggle>(Obj("AxisTeam", true, w["newGameScreen"])), ngs, "AxisTeam", sides);
-			ngs.playerFrame = Obj("PlayerFrame", false, w["newGameScreen"]);
+			ngs.playerFrame = Obj("PlayerFrame", true, w["newGameScreen"]);
 			b.Text(ngs.playerFrame, "PlayerFrameText", "You play against the computer.");
 			b.Button(w["newGameScreen"], "BackButton", home.BackButtonClicked);
 

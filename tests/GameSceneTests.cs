@@ -13,7 +13,11 @@ public class GameSceneTests
 		var home = s.Load("ArnhemGame");
 		Assert.Contains("<NewGameClicked>", home);
 		Assert.DoesNotContain("<resumeButton>", home);
-		Assert.Contains("scenarioTitle: Grave, September 17th 1944 (5 turns)", s.Execute("click NewGameClicked"));
+		var newGame = s.Execute("click NewGameClicked");
+		Assert.Contains("scenarioTitle: Grave, September 17th 1944 (5 turns)", newGame);
+		Assert.Contains("AlliesTeam: [x]", newGame);
+		Assert.Contains("playerToggle0: [x]", newGame);
+		Assert.Contains("PlayerFrameText: You play against the computer.", newGame);
 		Assert.Contains("<NewGameClicked>", s.Execute("click BackButton"));
 		s.Execute("click InstructionsButtonClicked");
 		Assert.True(GameObject.Find("SetInstructions") != null);

@@ -127,6 +127,7 @@ public class SavesSettingsTests
 		s.Execute("click NewGameClicked");
 		s.Execute("click NextButton");
 		s.Execute("click saveGameButton0");
+		Assert.False(TestGame.Mission.computerAllies); // the player plays the Allies, as the toggle shows
 		s.Execute("click helpButton");
 		Assert.Equal(Help(0), Shown());
 	}
