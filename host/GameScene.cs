@@ -477,6 +477,8 @@ namespace Host
 			w.Toggle(settings.difficultyNormal, settings, "AISettingNormal", difficulty);
 			w.Toggle(settings.difficultyHard, settings, "AISettingHard", difficulty);
 			w.Toggle(settings.difficultyLegendary, settings, "AISettingsLegendary", difficulty);
+			settings.musicSlider.value = 1; // full volume until the player sets it
+			settings.soundsSlider.value = 1;
 			settings.musicSlider.onValueChanged.AddListener(v => settings.MusicVolume());
 			settings.soundsSlider.onValueChanged.AddListener(v => settings.SoundVolume());
 			settings.soundSources = new[] { w["combatControl"] };

@@ -58,6 +58,7 @@ public class SavesSettingsTests
 	{
 		Host.Session s = TestHost.NewSession();
 		s.Load("ArnhemGame");
+		Assert.Equal((1f, 1f), (TestGame.Mission.GetComponent<AudioSource>().volume, GameObject.Find("CombatControl").GetComponent<AudioSource>().volume));
 		s.Execute("click SettingsButtonClicked");
 		foreach (string c in new[] { "tutorialToggle", "logisicsToggle", "tickerToggle", "difficultyHard" }) s.Execute("click " + c);
 		Assert.Contains(s.Execute("click threeDToggle"), l => l.EndsWith("tilt 86"));
