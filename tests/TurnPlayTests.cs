@@ -180,6 +180,12 @@ public class TurnPlayTests
 		Assert.Contains("turnTimeText: 20:00 17/09/1944", NextRound(s));
 		s.Execute("click SetNextTurn/OKButton");
 		Assert.Contains("turnTimeText: 00:00 18/09/1944", NextRound(s));
+
+		// Four players: the 1st Airborne's player commands its three units, then XXX Corps' its two.
+		s = TestGame.Start("ScenarioMarketGarden", players: 4);
+		Assert.Contains("actionPointsText: 3 / 3", s.Execute("click OKButton"));
+		EndTurn(s);
+		Assert.Contains("actionPointsText: 2 / 2", s.Execute("click SetNextTurn/OKButton"));
 		Assert.Empty(StandIn.Engine.Errors);
 	}
 
