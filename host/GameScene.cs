@@ -358,7 +358,7 @@ namespace Host
 				// The missionControl reference is set before Infantry.Awake (scene-notes.md).
 				inf.missionControl = w["missionControl"];
 				toFill.Add(inf);
-				Add<CpuMovement>(go);
+				SetFields(Add<CpuMovement>(go), u); // targetObjective: the objective of the unit's scenario
 				Add<CpuCombat>(go);
 				SetFields(inf, u);
 				inf.unitType = w[(string)u["type"] + "Type"];

@@ -71,11 +71,16 @@ public class CombatTests
 		Assert.Contains("turnTimeText: 16:00 17/09/1944", back);
 		Assert.True(Unit(107).effectiveness < 10);
 		Assert.True(Unit(151).dugIn);
+		Assert.Equal(("Hex 8,83", "Hex 8,85"), (Unit(155).sector1.name, Unit(156).sector1.name)); // the Axis hold Grave Bridge
 		// Hard doubles the computer's 2 command points and raises its 1 assault point to 2; the
 		// bridge guard assaults the guns twice.
 		MissionControl m = TestGame.Mission;
 		Assert.Equal((4, 2), (m.totalCommandPoints, m.totalAssaultPoints));
 		Assert.Equal(2, m.GetComponent<GameStats>().axisAssaults);
+		// The computer's Allies make for Grave Bridge.
+		s = TestGame.Start(side: "AxisTeam", players: 1);
+		s.Execute("click OKButton");
+		Assert.Contains("unit Guards Arm (Allies) at 8 85", s.Execute("click OKButton"));
 		Assert.Empty(Engine.Errors);
 	}
 
