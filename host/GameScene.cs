@@ -358,7 +358,7 @@ namespace Host
 				// The missionControl reference is set before Infantry.Awake (scene-notes.md).
 				inf.missionControl = w["missionControl"];
 				toFill.Add(inf);
-				Add<CpuMovement>(go);
+				SetFields(Add<CpuMovement>(go), u); // targetObjective: the objective of the unit's scenario
 				Add<CpuCombat>(go);
 				SetFields(inf, u);
 				inf.unitType = w[(string)u["type"] + "Type"];
@@ -386,13 +386,16 @@ namespace Host
 			NewGameScreen ngs = C<NewGameScreen>("newGameScreen");
 			foreach (string m in new[] { "ScenarioGrave", "ScenarioNijmegen", "ScenarioArnhem", "ScenarioMarketGarden", "NextButton" })
 				w.Button(ngs, m);
+			// One player and the Allies are on at the start, as NewGame starts (NextButton reads the toggles).
+			ngs.playerToggle[0].isOn = true;
+			ngs.alliesToggle.isOn = true;
 			ToggleGroup players = w.Group(w["newGameScreen"], "PlayerGroup");
 			for (int i = 0; i < 4; i++) w.Toggle(ngs.playerToggle[i], ngs, "PlayerCount" + (i + 1), players);
 			ToggleGroup sides = w.Group(w["newGameScreen"], "SideGroup");
 			ngs.alliesToggle.gameObject.name = "AlliesTeam";
 			w.Toggle(ngs.alliesToggle, ngs, "AlliesTeam", sides);
 			w.Toggle(b.Add<Toggle>(Obj("AxisTeam", true, w["newGameScreen"])), ngs, "AxisTeam", sides);
-			ngs.playerFrame = Obj("PlayerFrame", false, w["newGameScreen"]);
+			ngs.playerFrame = Obj("PlayerFrame", true, w["newGameScreen"]);
 			b.Text(ngs.playerFrame, "PlayerFrameText", "You play against the computer.");
 			b.Button(w["newGameScreen"], "BackButton", home.BackButtonClicked);
 
@@ -474,6 +477,8 @@ namespace Host
 			w.Toggle(settings.difficultyNormal, settings, "AISettingNormal", difficulty);
 			w.Toggle(settings.difficultyHard, settings, "AISettingHard", difficulty);
 			w.Toggle(settings.difficultyLegendary, settings, "AISettingsLegendary", difficulty);
+			settings.musicSlider.value = 1; // full volume until the player sets it
+			settings.soundsSlider.value = 1;
 			settings.musicSlider.onValueChanged.AddListener(v => settings.MusicVolume());
 			settings.soundsSlider.onValueChanged.AddListener(v => settings.SoundVolume());
 			settings.soundSources = new[] { w["combatControl"] };

@@ -60,6 +60,7 @@ public class SavesSettingsTests
 	{
 		Host.Session s = TestHost.NewSession();
 		s.Load("ArnhemGame");
+		Assert.Equal((1f, 1f), (TestGame.Mission.GetComponent<AudioSource>().volume, GameObject.Find("CombatControl").GetComponent<AudioSource>().volume));
 		s.Execute("click SettingsButtonClicked");
 		foreach (string c in new[] { "tutorialToggle", "logisicsToggle", "tickerToggle", "difficultyHard" }) s.Execute("click " + c);
 		Assert.Contains(s.Execute("click threeDToggle"), l => l.EndsWith("tilt 86"));
@@ -130,6 +131,7 @@ public class SavesSettingsTests
 		s.Execute("click NewGameClicked");
 		s.Execute("click NextButton");
 		s.Execute("click saveGameButton0");
+		Assert.False(TestGame.Mission.computerAllies); // the player plays the Allies, as the toggle shows
 		s.Execute("click helpButton");
 		Assert.Equal(Help(0), Shown());
 	}
