@@ -432,9 +432,9 @@ public class Combat : MonoBehaviour {
 		overrunButton.GetComponent<GUITexture>().enabled = false;
 		retreatButton.GetComponent<GUITexture>().enabled = false;
 		ScoreCombat();
-		// The CPU upgrades to an overrun only on the final phase, only with more than 7 supply and
-		// assault points used, and only when its score at least matches the defender's.
-		if (cpuTurn && cpuSupply > 7 && missionControl.GetComponent<MissionControl>().usedAssaultPoints > 0 && combatPhase == combatTotal && attackerTotal >= defenderTotal) {
+		// The CPU upgrades a plain attack to an overrun only on the final phase, only with more than
+		// 7 supply and assault points left, and only when its score at least matches the defender's.
+		if (_type == 0 && cpuTurn && cpuSupply > 7 && missionControl.GetComponent<MissionControl>().usedAssaultPoints > 0 && combatPhase == combatTotal && attackerTotal >= defenderTotal) {
 			_type = 1;
 			missionControl.GetComponent<MissionControl>().DeductAssaultPoints();
 		}

@@ -73,10 +73,12 @@ public class CombatTests
 		Assert.True(Unit(151).dugIn);
 		Assert.Equal(("Hex 8,83", "Hex 8,85"), (Unit(155).sector1.name, Unit(156).sector1.name)); // the Axis hold Grave Bridge
 		// Hard doubles the computer's 2 command points and raises its 1 assault point to 2; the
-		// bridge guard assaults the guns twice.
+		// bridge guards assault the guns twice, one point each, and the save keeps none left.
 		MissionControl m = TestGame.Mission;
-		Assert.Equal((4, 2), (m.totalCommandPoints, m.totalAssaultPoints));
+		Assert.Equal((4, 2, 0), (m.totalCommandPoints, m.totalAssaultPoints, m.usedAssaultPoints));
 		Assert.Equal(2, m.GetComponent<GameStats>().axisAssaults);
+		string[] mc = PlayerPrefs.GetString("Arnhem1.txt").Split('*').First(l => l.StartsWith("MC,")).Split(',');
+		Assert.Equal(("2", "0"), (mc[16], mc[17]));
 		// The computer's Allies make for Grave Bridge.
 		s = TestGame.Start(side: "AxisTeam", players: 1);
 		s.Execute("click OKButton");
