@@ -156,12 +156,11 @@ public class CpuMovement : MonoBehaviour {
 		enemyAdjacent = false;
 		hqRange = false;
 		foreach (GameObject thisUnit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
-			// Adjacency needs an enemy, but the range test below does not check side and uses the
-			// other unit's own range, so friendly units can set enemyRange.
+			// Both tests need an enemy; the range test uses the enemy's own range.
 			if (thisUnit.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance == 1 && thisUnit.GetComponent<Infantry>().allied != missionControl.GetComponent<MissionControl>().alliedTurn) { 
 				enemyAdjacent = true;
 			}
-			else if (thisUnit.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance <= thisUnit.GetComponent<Infantry>().range) {
+			else if (thisUnit.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance <= thisUnit.GetComponent<Infantry>().range && thisUnit.GetComponent<Infantry>().allied != missionControl.GetComponent<MissionControl>().alliedTurn) {
 				enemyRange = true;
 			}
 		}

@@ -120,7 +120,7 @@ public class HWGameListPanelController : MonoBehaviour
 	public void PlayGame(int gameId)
 	{
 		Debug.Log("Playing Game: " + gameId);
-        // Left non-interactive on success because Hide follows; on failure nothing re-enables it.
+        // Left non-interactive on success because Hide follows; a failure re-enables it.
         this.gameObject.GetComponent<CanvasGroup>().interactable = false;
 
         WWWForm postForm = new WWWForm();
@@ -135,6 +135,7 @@ public class HWGameListPanelController : MonoBehaviour
         //Check for failure ...
         if ((int)jsonResult["success"] != 1)
         {
+            this.gameObject.GetComponent<CanvasGroup>().interactable = true;
             multiplayerManager.ShowError(jsonResult["error"].ToString());
             return;
         }

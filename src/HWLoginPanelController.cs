@@ -30,14 +30,14 @@ public class HWLoginPanelController : MonoBehaviour {
 		Debug.Log("Called Show on HWLoginPanelController");
 		this.gameObject.GetComponent<Visible>().SetVisible(true);
 
-		// If the remember toggle was checked then populate the fields.
+		// If the remember toggle was checked then populate the user name; the password is not
+		// kept (a record from before holds "name|password", and only the name is read).
 		if (rememberToggle.isOn && PlayerPrefs.HasKey("arnhemuser")) {
 			string savedUser = PlayerPrefs.GetString("arnhemuser");
 
 			if (savedUser != string.Empty) {
 				string[] chunks = savedUser.Split('|');
 				usernameInput.text = chunks[0];
-				passwordInput.text = chunks[1];
 			}
 		}
 	}
@@ -91,8 +91,10 @@ public class HWLoginPanelController : MonoBehaviour {
 	public void RememberMe() {
 		string rememberString = string.Empty;
 
+		// Only the user name is remembered: a password in the preferences would be readable by
+		// anyone with the device.
 		if (rememberToggle.isOn) {
-			rememberString = usernameInput.text + "|" + passwordInput.text;
+			rememberString = usernameInput.text;
 		}
 				
 		PlayerPrefs.SetString("arnhemuser", rememberString);

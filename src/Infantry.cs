@@ -851,6 +851,11 @@ public class Infantry : MonoBehaviour
 				checkHQ[0] = this.gameObject;
 			}
 		}
+		else if (hq == null)
+		{
+			// No HQ, so there can be no supply source.
+			return false;
+		}
 		else if (hq.GetComponent<Infantry>().hq == null)
 		{
 			checkHQ[1] = this.gameObject;
@@ -955,6 +960,8 @@ public class Infantry : MonoBehaviour
 		unitRestIndicator.GetComponent<Renderer>().enabled = false;
 		unitHealthIndicator.GetComponent<Renderer>().enabled = false;
 		unitEliteTag.GetComponent<Renderer>().enabled = false;
+		unitSupplyTag.GetComponent<Renderer>().enabled = false;
+		unitMovementTag.GetComponent<Renderer>().enabled = false;
 		unitHealthIndicator.transform.position = new Vector3(-10000, -10000, -10000);
 
 		if (!missionControl.GetComponent<MissionControl>().cpuActive)

@@ -100,6 +100,7 @@ public class LogisticsWindow : MonoBehaviour {
 	/// </summary>
 	public void ShowLogistics() {								// Function to display the details
 		DisableLogistics();										// Make sure all values are reset to zero
+		missionControl.GetComponent<MissionControl>().mapEnabled = false;			// The window stays open, so map selections stay off
 		EnableLogistics();										// Enable the display components
 		var hqNumber = 1;
 		GameObject refHQUnit = null;

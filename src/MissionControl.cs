@@ -1726,11 +1726,12 @@ public class MissionControl : MonoBehaviour {
 
 		foreach(GameObject enemyRef in unitControl.GetComponent<UnitControl>().allUnits) {
 			if(enemyRef.GetComponent<Infantry>().allied != alliedTurn) {
-				// The focus is set again for every objective in turn, so the value from the last
-				// objectiveSector entry is the one that stays.
+				// The focus is set again for every objective in turn until the enemy is found on
+				// one, so an enemy on any objective keeps 10.
 				foreach(GameObject objSector in objectiveSector) {
 					if(enemyRef.GetComponent<Infantry>().sector1 == objSector) {
 						enemyRef.GetComponent<Infantry>().cpuCombatFocus = 10;
+						break;
 					} else if(enemyRef.GetComponent<Infantry>().unitType == hqUnitType) {
 						enemyRef.GetComponent<Infantry>().cpuCombatFocus = 5;
 					} else {

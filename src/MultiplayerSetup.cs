@@ -317,9 +317,9 @@ public class MultiplayerSetup : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs on a Parse continuation, not the Unity main thread. It only adds to counters, and a
-	/// failed query sets checkNameFail without counting as done, so CntOk never reaches 4 for that
-	/// player.
+	/// Runs on a Parse continuation, not the Unity main thread, and the four queries of a player may
+	/// answer at once, so it only adds to counters, atomically. A failed query sets checkNameFail
+	/// without counting as done, so CntOk never reaches 4 for that player.
 	/// </summary>
 	void RunQuery(ParseQuery<ParseObject> _query, int playerNo) {
 		_query.FindAsync().ContinueWith(t => {
@@ -336,20 +336,20 @@ public class MultiplayerSetup : MonoBehaviour {
 
 				switch (playerNo ) {
 				case 1:
-					player1Cnt = player1Cnt + objCount;
-					player1CntOk ++;
+					System.Threading.Interlocked.Add(ref player1Cnt, objCount);
+					System.Threading.Interlocked.Increment(ref player1CntOk);
 					break;
 				case 2:
-					player2Cnt = player2Cnt + objCount;
-					player2CntOk ++;
+					System.Threading.Interlocked.Add(ref player2Cnt, objCount);
+					System.Threading.Interlocked.Increment(ref player2CntOk);
 					break;
 				case 3:
-					player3Cnt = player3Cnt + objCount;
-					player3CntOk ++;
+					System.Threading.Interlocked.Add(ref player3Cnt, objCount);
+					System.Threading.Interlocked.Increment(ref player3CntOk);
 					break;
 				case 4:
-					player4Cnt = player4Cnt + objCount;
-					player4CntOk ++;
+					System.Threading.Interlocked.Add(ref player4Cnt, objCount);
+					System.Threading.Interlocked.Increment(ref player4CntOk);
 					break;
 				default:
 					break;
@@ -409,7 +409,7 @@ public class MultiplayerSetup : MonoBehaviour {
 			if (!foundRandom) {
 
 				// The first SaveAsync stores an empty row. The fields are filled in and saved
-				// again inside the continuation, and success is reported from the first save only.
+				// again inside the continuation, and success is reported from that second save.
 				saveGame.SaveAsync().ContinueWith(t => {
 					saveGame["line1"] = string.Empty;
 					saveGame["GameName"] = gameName;
@@ -423,31 +423,32 @@ public class MultiplayerSetup : MonoBehaviour {
 					saveGame["playerTurn"] = "1";
 					saveGame["playerCount"] = pCount.ToString();
 					
-					saveGame.SaveAsync();
-					
-					if (t.IsFaulted || t.IsCanceled) {
-						saveFail = true;
-					} else {
-						saveSuccess = true;
-					}
+					saveGame.SaveAsync().ContinueWith(s => {
+						if (s.IsFaulted || s.IsCanceled) {
+							saveFail = true;
+						} else {
+							saveSuccess = true;
+						}
+					});
 					
 				});
 			} else {
 
-				//update the existing random game to include the username of this player.
+				//update the existing random game to include the username of this player; the second
+				//save carries the update, so its result is the one reported.
 
 				randomGame.SaveAsync().ContinueWith(t => {
 					randomGame["LastTurnTime"] = System.DateTime.UtcNow.ToString("yyyyMMddHHmmss");
 					randomGame["player2"] = p1Name;
 					randomGame["playerCount"] = "2";
 					
-					randomGame.SaveAsync();
-					
-					if (t.IsFaulted || t.IsCanceled) {
-						saveFail = true;
-					} else {
-						saveSuccess = true;
-					}
+					randomGame.SaveAsync().ContinueWith(s => {
+						if (s.IsFaulted || s.IsCanceled) {
+							saveFail = true;
+						} else {
+							saveSuccess = true;
+						}
+					});
 					
 				});
 
@@ -474,7 +475,9 @@ public class MultiplayerSetup : MonoBehaviour {
 		string _playerName = player1Name.text;
 
 		ParseQuery<ParseObject> query1 = ParseObject.GetQuery("ArnhemSave")
-			.WhereEqualTo("playerCount", "1");
+			.WhereEqualTo("playerCount", "1")
+			.WhereEqualTo("timeLimit", _timeLimit)
+			.WhereEqualTo("Scenario", _pickScenario);
 		query1.FindAsync().ContinueWith(t => {
 			
 			// A failed search still increments player2Cnt but leaves player2OK false, so

@@ -11,7 +11,7 @@ public class NetworkController : MonoBehaviour {
 	public static float timeout = 15.0f;
 
 	public static IEnumerator Send(WWWForm form, NetworkCallback callback) {
-		return Send(url, form, callback);
+		return Send(string.Empty, form, callback);
 	}
 
 	/// <summary>
@@ -59,6 +59,8 @@ public class NetworkController : MonoBehaviour {
 
 			Debug.LogError (networkError["error"]);
 
+			www.Dispose ();
+
 			callback (networkError);
 			yield break;
 		}
@@ -71,6 +73,7 @@ public class NetworkController : MonoBehaviour {
 			Debug.LogError ("Network Error: " + e);
 			callback (null);
 		}
+		www.Dispose ();
 
 	}
 }

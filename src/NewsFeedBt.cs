@@ -63,6 +63,12 @@ public class NewsFeedBt : MonoBehaviour
 			loadFeed = null;
 			
 		}
+		// A request that failed is let go too, so it is not checked every frame.
+		if ((loadFeed != null) && (loadFeed.isDone == true) && (loadFeed.error != null))
+		{
+			loadFeed.Dispose();
+			loadFeed = null;
+		}
 	}
 	
 	private void UpdateNewsFeed(JSONObject _newsObj)

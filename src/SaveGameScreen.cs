@@ -153,25 +153,26 @@ public class SaveGameScreen : MonoBehaviour {
 
 	/// <summary>
 	/// The continuation runs on a worker thread, so it only sets fields and touches no Unity
-	/// objects. Every query raises gotOnlineCount by one, so a count of 4 means all have answered.
+	/// objects. Every query raises gotOnlineCount by one, atomically since the four may answer at
+	/// once, so a count of 4 means all have answered.
 	/// </summary>
 	private void RunQuery (ParseQuery<ParseObject> _query, int _runNo) {
 		_query.FindAsync().ContinueWith(t => {
 			if (t.IsFaulted || t.IsCanceled) {
 				// Something went wrong...
 				failedOnlineCheck = true;
-				gotOnlineCount += 1;
+				System.Threading.Interlocked.Increment(ref gotOnlineCount);
 			} else {
-				// results0 is shared by all four callbacks, so only the numbered fields hold a
-				// reliable result per query.
+				// results0 is shared by all four callbacks, so each numbered field takes its
+				// query's own result.
 				results0 = t.Result;
 				switch (_runNo) {
-				case 1 : results1 = results0; break;
-				case 2 : results2 = results0; break;
-				case 3 : results3 = results0; break;
-				case 4 : results4 = results0; break;
+				case 1 : results1 = t.Result; break;
+				case 2 : results2 = t.Result; break;
+				case 3 : results3 = t.Result; break;
+				case 4 : results4 = t.Result; break;
 				}
-				gotOnlineCount += 1;
+				System.Threading.Interlocked.Increment(ref gotOnlineCount);
 			}
 		});
 	}
@@ -314,8 +315,8 @@ public class SaveGameScreen : MonoBehaviour {
 		if (File.Exists (_fileName)) {
 			StreamReader sr = File.OpenText (_fileName);
 			string result = sr.ReadLine ();
-			string[] textVals = result.Split ("*"[0]);
 			sr.Close ();
+			string[] textVals = result.Split ("*"[0]);
 			return textVals[0];
 		}
 		return string.Empty;
@@ -410,7 +411,7 @@ public class SaveGameScreen : MonoBehaviour {
 		}
 		Debug.Log ("Writing players " + p1+"/"+p2+"/"+p3+"/"+p4);
 		// The first save sends the object unchanged. The seat changes are written inside its
-		// continuation and sent by a second save whose result is not awaited.
+		// continuation and sent by a second save, whose result saveOK reports.
 		loadedSaves[gameNo].SaveAsync().ContinueWith(t => {
 			loadedSaves[gameNo]["LastTurnTime"] = DateTime.UtcNow.ToString(("yyyyMMddHHmmss"));
 			loadedSaves[gameNo]["player1"] = p1;
@@ -419,19 +420,18 @@ public class SaveGameScreen : MonoBehaviour {
 			loadedSaves[gameNo]["player4"] = p4;
 			
 			
-			loadedSaves[gameNo].SaveAsync();
-			// t is the first save, so saveOK reflects that save, not the one that blanks the
-			// seats.
-			if (t.IsFaulted || t.IsCanceled) {
-				// Something went wrong...
-				Debug.Log ("Something went wrong...");
-				saveReturn = true;
-			} else {
-				// Everything went ok...
-				Debug.Log ("Save done.");
-				saveReturn = true;
-				saveOK = true;
-			}
+			loadedSaves[gameNo].SaveAsync().ContinueWith(s => {
+				if (s.IsFaulted || s.IsCanceled) {
+					// Something went wrong...
+					Debug.Log ("Something went wrong...");
+					saveReturn = true;
+				} else {
+					// Everything went ok...
+					Debug.Log ("Save done.");
+					saveOK = true;
+					saveReturn = true;
+				}
+			});
 		});
 	}
 

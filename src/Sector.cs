@@ -79,7 +79,7 @@ public class Sector : MonoBehaviour {
 		if (sectorY > 1) {
 			adjacentHex[0] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX, sectorY-2];
 		}
-		// The map covers X from 0 to 17 and Y from 0 to 97.
+		// The map covers X from 0 to 16 and Y from 0 to 97.
 		if (sectorX < 17-tempD && sectorY > 0) {
 			adjacentHex[1] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY-1];
 		}

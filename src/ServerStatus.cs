@@ -17,7 +17,8 @@ public class ServerStatus : MonoBehaviour
 	public GameObject onlineStatus;
 
 	bool startUp = false;
-	bool shutDown = false;
+	// Set last by the save callbacks, after runOK, so Update never sees it before the result.
+	volatile bool shutDown = false;
 	bool runOK = false;
 
 	/// <summary>
@@ -75,22 +76,22 @@ public class ServerStatus : MonoBehaviour
 			}
 			switch (currentPlayer) {
 			case 1:
-				if (saveGame ["player1"] != string.Empty) {
+				if (saveGame.Get<string> ("player1") != string.Empty) {
 					foundPlayer = true;
 				}
 				break;
 			case 2:
-				if (saveGame ["player2"] != string.Empty) {
+				if (saveGame.Get<string> ("player2") != string.Empty) {
 					foundPlayer = true;
 				}
 				break;
 			case 3:
-				if (saveGame ["player3"] != string.Empty) {
+				if (saveGame.Get<string> ("player3") != string.Empty) {
 					foundPlayer = true;
 				}
 				break;
 			case 4:
-				if (saveGame ["player4"] != string.Empty) {
+				if (saveGame.Get<string> ("player4") != string.Empty) {
 					foundPlayer = true;
 				}
 				break;
@@ -141,18 +142,21 @@ public class ServerStatus : MonoBehaviour
 		// the splash screen work.
 		saveGame.SaveAsync ().ContinueWith (t => {
 			if (t.IsFaulted || t.IsCanceled) {
-				foreach (var e in t.Exception.InnerExceptions) {
-					ParseException exception = (ParseException)e;
-					Debug.Log ("Error message " + exception.Message.ToString ());
-					Debug.Log ("Error code: " + exception.Code); 
+				// A cancelled save has no exception, and only a ParseException has a code.
+				if (t.Exception != null) {
+					foreach (var e in t.Exception.InnerExceptions) {
+						ParseException exception = e as ParseException;
+						Debug.Log ("Error message " + e.Message.ToString ());
+						Debug.Log ("Error code: " + exception?.Code); 
+					}
 				}
 				Debug.Log ("Something went wrong...");
-				shutDown = true;
 				runOK = false;
+				shutDown = true;
 			} else {
 				Debug.Log ("Save done.");
-				shutDown = true;
 				runOK = true;
+				shutDown = true;
 			}
 		});
 	}
@@ -167,8 +171,8 @@ public class ServerStatus : MonoBehaviour
 				shutDown = true;
 			} else {
 				Debug.Log ("Save done.");
-				shutDown = true;
 				runOK = true;
+				shutDown = true;
 			}
 		});
 	}

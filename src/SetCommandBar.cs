@@ -214,9 +214,10 @@ public class SetCommandBar : MonoBehaviour
 
 		DisplayCommandBox();
 		
-		// Resetting the blink timer means the next idle phase waits the full 2 seconds before
-		// highlighting.
+		// Resetting the blink timer and the sprite means the next idle phase waits the full 2
+		// seconds before highlighting.
 		startHighlight = 0f;
+		comButton[2].image.overrideSprite = nextPhaseNormal;
 	}
 
 	//Dig in the current unit
@@ -235,10 +236,8 @@ public class SetCommandBar : MonoBehaviour
 		{
 			selectedUnit.GetComponent<Infantry>().DigIn();
 			
-			DisplayCommandBox();
-			// DisplayCommandBox runs before points are deducted, so the shown points may lag one
-			// step until the next refresh.
 			missionControl.GetComponent<MissionControl>().DeductCommandPoints(selectedUnit);
+			DisplayCommandBox();
 
 			//Save updates
 			settingsWindow.GetComponent<Settings>().SaveGame(false);
@@ -262,8 +261,8 @@ public class SetCommandBar : MonoBehaviour
 		{
 			selectedUnit.GetComponent<Infantry>().Defend();
 			
-			DisplayCommandBox();
 			missionControl.GetComponent<MissionControl>().DeductCommandPoints(selectedUnit);
+			DisplayCommandBox();
 
 			//Save updates
 			settingsWindow.GetComponent<Settings>().SaveGame(false);
@@ -287,8 +286,8 @@ public class SetCommandBar : MonoBehaviour
 		{
 			selectedUnit.GetComponent<Infantry>().SleepUnit();
 			
-			DisplayCommandBox();
 			missionControl.GetComponent<MissionControl>().DeductCommandPoints(selectedUnit);
+			DisplayCommandBox();
 
 			//Save updates
 			settingsWindow.GetComponent<Settings>().SaveGame(false);
@@ -581,11 +580,13 @@ public class SetCommandBar : MonoBehaviour
 		int getSpriteValue1 = 0;
 		int getSpriteValue2 = 0;
 
-		// The hour is folded to 0-11 and split into digits; for example 15 becomes 3, showing
-		// sprites 0 and 3, and 22 becomes 10, showing sprites 1 and 0.
+		// The hour is folded to 1-12 and split into digits; for example 15 becomes 3, showing
+		// sprites 0 and 3, 22 becomes 10, showing sprites 1 and 0, and noon and midnight show 12.
 		int getHourValue = getHour;
 		if(getHourValue >= 12)
 			getHourValue -= 12;
+		if(getHourValue == 0)
+			getHourValue = 12;
 		
 		//set hour's top digit
 		if(getHourValue >= 10)

@@ -126,8 +126,8 @@ public class SetResumeGame : MonoBehaviour
 
 			System.IO.StreamReader sr = System.IO.File.OpenText(filePath);			
 			string inputString = sr.ReadLine();
-			string[] splitString = inputString.Split('*');
 			sr.Close();
+			string[] splitString = inputString.Split('*');
             
 			return splitString[0];
 		}

@@ -121,8 +121,8 @@ public class SetSaveGame : MonoBehaviour
 
 			System.IO.StreamReader sr = System.IO.File.OpenText(filePath);			
 			string inputString = sr.ReadLine();
-			string[] splitString = inputString.Split('*');
 			sr.Close();
+			string[] splitString = inputString.Split('*');
             
 			return splitString[0];
 		}

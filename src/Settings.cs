@@ -468,7 +468,7 @@ public class Settings : MonoBehaviour
 				totalAssaultPoints = int.Parse(loadLine[16]);
 				usedAssaultPoints = int.Parse(loadLine[17]);
 
-				if (loadLine[18] =="-1"){gameEnding=true;}
+				if (loadLine[18] =="1"){gameEnding=true;}
 				newsTickerText = loadLine[19];
 
 				string addString = "th";
@@ -550,11 +550,11 @@ public class Settings : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A missing key logs and returns without touching fullLine.
+	/// A missing key logs and leaves fullLine empty, so no earlier game is loaded again.
 	/// </summary>
 	private void LoadiPhoneFile(string _filename)
 	{
-		if(!PlayerPrefs.HasKey(_filename)){Debug.Log ("File " + _filename + " does not exist."); return;}
+		if(!PlayerPrefs.HasKey(_filename)){Debug.Log ("File " + _filename + " does not exist."); fullLine = string.Empty; return;}
 
 		string newLine = PlayerPrefs.GetString(_filename);
 		fullLine = newLine;

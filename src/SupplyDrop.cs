@@ -68,7 +68,6 @@ public class SupplyDrop : MonoBehaviour
 			}
 		}
 
-		hexCount--;
 		if (hexCount>0)
 		{
 			int dropHexNo = Random.Range (0, hexCount);

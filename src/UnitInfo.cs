@@ -231,8 +231,7 @@ public class UnitInfo : MonoBehaviour
 		}
 		unitMoraleValue.GetComponent<GUIText>().enabled = true;
 		unitMovementLeftText.GetComponent<GUIText>().enabled = true;
-		// The "movement left" field is filled from victoryCnt on the unit.
-		unitMovementLeftValue.text = _unit.GetComponent<Infantry>().victoryCnt.ToString();
+		unitMovementLeftValue.text = _unit.GetComponent<Infantry>().movement_left.ToString();
 		unitMovementLeftValue.GetComponent<GUIText>().enabled = true;
 		unitMovementText.GetComponent<GUIText>().enabled = true;
 		unitMovementValue.text = _unit.GetComponent<Infantry>().movement.ToString();

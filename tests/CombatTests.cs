@@ -84,6 +84,25 @@ public class CombatTests
 		s.Execute("click OKButton");
 		Assert.Contains("unit Guards Arm (Allies) at 8 85", s.Execute("click OKButton"));
 		Assert.Empty(Engine.Errors);
+
+		// A worn-down computer unit in its HQ's supply and out of the enemy's reach rests.
+		s = TestGame.Start(players: 1);
+		s.Execute("click OKButton");
+		Unit(152).effectiveness = 2;
+		s.Execute("click NextPhaseButton");
+		s.Execute("click SetConfirmAction/OKButton");
+		s.Execute("click OKButton");
+		Assert.True(Unit(152).resting);
+
+		// The computer's combat marks the enemy on Nijmegen Town, not the last objective, first.
+		s = TestGame.Start("ScenarioNijmegen", "AxisTeam", 1);
+		s.Execute("click OKButton");
+		s.Execute("click OKButton");
+		s.Execute("click NextPhaseButton");
+		s.Execute("click SetConfirmAction/OKButton");
+		s.Execute("click OKButton");
+		Assert.Equal((10, 1, 5), (Unit(252).cpuCombatFocus, Unit(253).cpuCombatFocus, Unit(251).cpuCombatFocus));
+		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]

@@ -84,7 +84,9 @@ public class OnlineTests
 
 		s = Run(ref folder);
 		Assert.Contains("usernameInput: [" + user + "]", s.Screen());
-		Assert.Contains("passwordInput: [pw]", s.Screen());
+		// The password is not kept on the device.
+		Assert.Contains("passwordInput: []", s.Screen());
+		Assert.Equal(user, PlayerPrefs.GetString("arnhemuser"));
 		Assert.Contains("info: That user name is already taken", Register(s, user));
 		s.Execute("click HWModalError/OKButton");
 		Assert.DoesNotContain(s.Screen(), l => l.StartsWith("info:"));
@@ -166,6 +168,13 @@ public class OnlineTests
 
 		s = Run(ref annFolder);
 		Login(s, ann);
+		// The server can't be reached when Play is pressed: the error shows and the list stays usable.
+		string server = StandIn.Settings.ServerUrl;
+		StandIn.Settings.ServerUrl = "http://127.0.0.1:1";
+		var unreachable = s.Execute("click PlayButton");
+		StandIn.Settings.ServerUrl = server;
+		Assert.Contains("info: Cannot connect to destination host", unreachable);
+		s.Execute("click HWModalError/OKButton");
 		Assert.Contains("nextPlayerText: Allied Turn", s.Execute("click PlayButton"));
 		s.Execute("click OKButton");
 		s.Execute("click NextPhaseButton");

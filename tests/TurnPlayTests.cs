@@ -201,17 +201,23 @@ public class TurnPlayTests
 		NextRound(s);
 		s.Execute("click SetNextTurn/OKButton");
 		Assert.Contains("turnTimeText: 18:00 17/09/1944", NextRound(s));
+		// Crates of an earlier drop lie on every free hex of the zone but the last, which this drop takes.
+		var units = TestGame.Mission.unitControl.GetComponent<UnitControl>().allUnits;
+		var free = GameObject.Find("DZ Nijmegen").GetComponent<DropZone>().dzSector.Where(h => units.All(u => u.GetComponent<Infantry>().sector1 != h)).ToList();
+		foreach (GameObject h in free.Take(free.Count - 1)) TestGame.Mission.GetComponent<SupplyDrop>().DropSupply(h);
+		s.Execute("wait 0");
 		var drop = s.Execute("click SetNextTurn/OKButton");
 		string crate = Line(drop, "supply crate at ").Replace("supply crate at ", "");
-		var zone = GameObject.Find("DZ Nijmegen").GetComponent<DropZone>().dzSector.Select(h => h.GetComponent<Sector>());
-		Assert.Contains(crate, zone.Select(z => z.sectorX + " " + z.sectorY));
+		Sector last = free.Last().GetComponent<Sector>();
+		Assert.Equal(last.sectorX + " " + last.sectorY, crate);
 		Assert.DoesNotContain(drop, l => l.StartsWith("unit ") && l.EndsWith(" at " + crate));
 
-		int hqSupply = Unit(201).supply;
+		// Each crate the 505th passes over on its way feeds its HQ five.
+		int hqSupply = Unit(201).supply, crates = free.Count;
 		s.Execute("hex 11 40");
 		Assert.Contains("unit 505th (Allies) at " + crate, s.Execute("hex " + crate));
-		Assert.Equal(hqSupply + 5, Unit(201).supply);
-		Assert.Equal("", Line(s.Screen(), "supply crate at "));
+		Assert.DoesNotContain("supply crate at " + crate, s.Screen());
+		Assert.Equal(hqSupply + 5 * (crates - s.Screen().Count(l => l.StartsWith("supply crate at "))), Unit(201).supply);
 		Assert.Empty(StandIn.Engine.Errors);
 	}
 
