@@ -113,13 +113,13 @@ public class UnitInfo : MonoBehaviour
 	public void DisplayWindow(GameObject _unit)
 	{
 
-		bool canFogOfWar = false;
+		bool showHiddenValues = false;
 
-		// canFogOfWar is true only when the unit belongs to the side whose turn it is. Despite the
-		// name, true means the hidden values may be shown, and false means morale, regroup and
-		// supply are masked.
+		// showHiddenValues is true only when the unit belongs to the side whose turn it is. True
+		// means the hidden values may be shown, and false means morale, regroup and supply are
+		// masked.
 		if (_unit.GetComponent<Infantry> ().allied == missionControl.GetComponent<MissionControl> ().alliedTurn) {
-			canFogOfWar = true;
+			showHiddenValues = true;
 		}
 
 		// This type object selects the defence column in getDefendVal, and the displayed values
@@ -226,7 +226,7 @@ public class UnitInfo : MonoBehaviour
 		unitMoraleValue.text = _unit.GetComponent<Infantry>().morale.ToString();
 		// The real value is written first and then overwritten, so an opposing unit's panel shows
 		// "??" and never the number.
-		if (!canFogOfWar) {
+		if (!showHiddenValues) {
 			unitMoraleValue.text = "??";
 		}
 		unitMoraleValue.GetComponent<GUIText>().enabled = true;
@@ -240,7 +240,7 @@ public class UnitInfo : MonoBehaviour
 		unitName.GetComponent<GUIText>().enabled = true;
 		unitRegroupText.GetComponent<GUIText>().enabled = true;
 		unitRegroupValue.text = _unit.GetComponent<Infantry>().unitRecover.ToString();
-		if (!canFogOfWar) {
+		if (!showHiddenValues) {
 			unitRegroupValue.text = "??";
 		}
 		unitRegroupValue.GetComponent<GUIText>().enabled = true;
@@ -249,7 +249,7 @@ public class UnitInfo : MonoBehaviour
 		unitStrengthValue.GetComponent<GUIText>().enabled = true;
 		unitSupplyText.GetComponent<GUIText>().enabled = true;
 		unitSupplyValue.text = _unit.GetComponent<Infantry>().supply.ToString();
-		if (!canFogOfWar) {
+		if (!showHiddenValues) {
 			unitSupplyValue.text = "??";
 		}
 		unitSupplyValue.GetComponent<GUIText>().enabled = true;
@@ -300,7 +300,7 @@ public class UnitInfo : MonoBehaviour
 		
 		// Out of supply is listed only for the side whose turn it is, so the opponent cannot infer
 		// a hidden supply of 0 from this line.
-		if(_unit.GetComponent<Infantry>().supply == 0 && canFogOfWar)
+		if(_unit.GetComponent<Infantry>().supply == 0 && showHiddenValues)
 		{
 			combatAdjText[i].text = "Out of Supply (-30%)";
 			i++;
