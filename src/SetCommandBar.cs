@@ -172,19 +172,18 @@ public class SetCommandBar : MonoBehaviour
 			missionControl.GetComponent<MissionControl>().combatFound = false;
 
 			//Light combat squares.
-			foreach(GameObject player in missionControl.GetComponent<MissionControl>().unitControl
+			foreach(GameObject unit in missionControl.GetComponent<MissionControl>().unitControl
 			                                                    .GetComponent<UnitControl>().allUnits)
 			{
 				// Only player units with combat left, a sector, and not resting are checked; a
 				// null sector1 would break SetDistance.
-				if(player.GetComponent<Infantry>().PlayerUnit()
-				   && player.GetComponent<Infantry>().combatComplete == false
-				   && player.GetComponent<Infantry>().sector1 != null
-				   && player.GetComponent<Infantry>().resting == false)
+				if(unit.GetComponent<Infantry>().PlayerUnit()
+				   && unit.GetComponent<Infantry>().combatComplete == false
+				   && unit.GetComponent<Infantry>().sector1 != null
+				   && unit.GetComponent<Infantry>().resting == false)
 				{
-					GameObject hexCheck = player.GetComponent<Infantry>().sector1;
-					missionControl.GetComponent<MissionControl>().SetDistance(hexCheck, player.GetComponent<Infantry>().range, player);
-					missionControl.GetComponent<MissionControl>().LightEnemyUnit(player, player.GetComponent<Infantry>().range, false);
+					missionControl.GetComponent<MissionControl>().SetDistance(unit.GetComponent<Infantry>().sector1, unit.GetComponent<Infantry>().range, unit);
+					missionControl.GetComponent<MissionControl>().LightEnemyUnit(unit, unit.GetComponent<Infantry>().range, false);
 					// SetDistance and UnsetDistance are paired per unit so each unit's range marks
 					// are cleared before the next unit is measured.
 					missionControl.GetComponent<MissionControl>().UnsetDistance();
