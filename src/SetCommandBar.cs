@@ -364,13 +364,13 @@ public class SetCommandBar : MonoBehaviour
 		gameInfoCanvas.SetActive(objectiveSet);
 
 		//Display objective locations on map
-		int check = 0;
+		int objectiveNo = 0;
 		missionControl.GetComponent<MissionControl>().RefreshObjectives();
 		foreach(GameObject objective in missionControl.GetComponent<MissionControl>().objectives)
 		{
 			bool found = false;
 			int scenario = missionControl.GetComponent<MissionControl>().scenarioNo;
-			switch(check)
+			switch(objectiveNo)
 			{
 			case 0:
 				if(scenario == 2 || scenario == 3)
@@ -402,7 +402,7 @@ public class SetCommandBar : MonoBehaviour
 			else
 				objective.GetComponent<Renderer>().enabled = found;
 
-			check++;
+			objectiveNo++;
 		}
 
 		DisplayCommandBox();
