@@ -45,9 +45,9 @@ public class SetInstructions : MonoBehaviour
 	/// </summary>
 	public void SetButton(int buttonNo)
 	{
-		foreach(GameObject thisObject in pageView)
+		foreach(GameObject page in pageView)
 		{
-			thisObject.SetActive(false);
+			page.SetActive(false);
 		}
 		
 		pageView[buttonNo].SetActive(true);
