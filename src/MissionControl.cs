@@ -284,7 +284,7 @@ public class MissionControl : MonoBehaviour {
 				GameObject currentHex = thisRow.hexCol[x];
 				
 				// Each row sits 1.3 units further along -z, starting 80 units along +z.
-				currentHex.transform.Translate(0, -1, (float)(y * -1.3f) + 80);
+				currentHex.transform.Translate(0, -1, (y * -1.3f) + 80);
 				
 				currentHex.GetComponent<Sector>().sectorX = x;
 				currentHex.GetComponent<Sector>().sectorY = y;
@@ -317,7 +317,7 @@ public class MissionControl : MonoBehaviour {
 		foreach(GameObject objective in objectiveSector) {
 			
 			// objectives must be at least as long as objectiveSector.
-			objectives[objectiveCounter] = (GameObject) Instantiate(objectivePrefab);
+			objectives[objectiveCounter] = Instantiate(objectivePrefab);
 			
 			float objectiveX = objective.transform.position.x;
 			float objectiveY = objective.transform.position.y;
