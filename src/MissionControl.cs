@@ -812,16 +812,16 @@ public class MissionControl : MonoBehaviour {
 	/// </summary>
 	public void FindNextUnit(bool _selectUnit) {
 		
-		GameObject smallestId = null;
+		GameObject smallestIdUnit = null;
 		GameObject nextUnit = null;
 		GameObject bestUnit = null;
 		// 99999 is the "none found" sentinel. It assumes every unitId is below 99999.
 		int smallestIdValue = 99999;
-		int _biggestId = 0;
+		int selectedId = 0;
 		int nextIdValue = 99999;
 
 		if(selectedUnit != null) {
-			_biggestId = selectedUnit.GetComponent<Infantry>().unitId;
+			selectedId = selectedUnit.GetComponent<Infantry>().unitId;
 		}
 		
 		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
@@ -833,9 +833,9 @@ public class MissionControl : MonoBehaviour {
 	
 					if(currentUnitId < smallestIdValue) {
 						smallestIdValue = currentUnitId;
-						smallestId = unitRef;
+						smallestIdUnit = unitRef;
 					}
-					if(currentUnitId > _biggestId && currentUnitId < nextIdValue) {
+					if(currentUnitId > selectedId && currentUnitId < nextIdValue) {
 						nextIdValue = currentUnitId;
 						nextUnit = unitRef;
 					}
@@ -844,7 +844,7 @@ public class MissionControl : MonoBehaviour {
 		}
 		
 		if(nextIdValue == 99999) {
-			bestUnit = smallestId;
+			bestUnit = smallestIdUnit;
 		} else {
 			bestUnit = nextUnit;
 		}
