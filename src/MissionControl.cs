@@ -911,10 +911,10 @@ public class MissionControl : MonoBehaviour {
 		}
 		
 		combatFound = false;
-		foreach(GameObject unitProperties in unitControl.GetComponent<UnitControl>().allUnits) {
-			if(unitProperties.GetComponent<Infantry>().combatAvailable == true) {
+		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
+			if(unitRef.GetComponent<Infantry>().combatAvailable == true) {
 				combatFound = true;
-				unitProperties.GetComponent<Infantry>().sector1.GetComponent<Renderer>().material.mainTexture = redHex.GetComponent<Renderer>().material.mainTexture;
+				unitRef.GetComponent<Infantry>().sector1.GetComponent<Renderer>().material.mainTexture = redHex.GetComponent<Renderer>().material.mainTexture;
 			}
 		}
 		
@@ -1555,9 +1555,9 @@ public class MissionControl : MonoBehaviour {
 	/// hex holds a friendly unit first, the result is false even if an enemy is also listed there.
 	/// </summary>
 	private bool CheckCombat(GameObject hex) {
-		foreach(GameObject combatSector in unitControl.GetComponent<UnitControl>().allUnits) {
-			if(combatSector.GetComponent<Infantry>().sector1 == hex) {
-				if(combatSector.GetComponent<Infantry>().allied != alliedTurn) {
+		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
+			if(unitRef.GetComponent<Infantry>().sector1 == hex) {
+				if(unitRef.GetComponent<Infantry>().allied != alliedTurn) {
 					return true;
 				} else {
 					return false;
