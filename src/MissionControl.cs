@@ -940,9 +940,7 @@ public class MissionControl : MonoBehaviour {
 			_distance = _distance/2;
 		}
 		
-		GameObject mainHexString = unit.GetComponent<Infantry>().sector1;	
-		
-		SetDistance(mainHexString, _distance, unit);
+		SetDistance(unit.GetComponent<Infantry>().sector1, _distance, unit);
 		bool allied = alliedTurn;
 		if(playerCount == 1) {
 			allied = !computerAllies;
@@ -982,7 +980,6 @@ public class MissionControl : MonoBehaviour {
 		
 		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
 			if(unitRef.GetComponent<Infantry>().allied != alliedTurn && unitRef.GetComponent<Infantry>().unitStatus == 1) {
-				GameObject sector1Ref = unitRef.GetComponent<Infantry>().sector1;
 				if(unitRef.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance != -1 && unitRef.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance <= range && unitRef.GetComponent<Renderer>().enabled == true){
 					if(lightEnemyUnit == true) {
 						GameObject attackTarget = unitRef.GetComponent<Infantry>().sector1;
@@ -1046,8 +1043,7 @@ public class MissionControl : MonoBehaviour {
 				unitRef.GetComponent<Infantry>().combatComplete == false && unitRef.GetComponent<Infantry>().sector1 != null &&
 				unitRef.GetComponent<Infantry>().resting == false
 				) {
-					GameObject currentHex = unitRef.GetComponent<Infantry>().sector1;
-					SetDistance(currentHex, unitRef.GetComponent<Infantry>().range, unitRef);
+					SetDistance(unitRef.GetComponent<Infantry>().sector1, unitRef.GetComponent<Infantry>().range, unitRef);
 					LightEnemyUnit(unitRef, unitRef.GetComponent<Infantry>().range, false);
 					UnsetDistance();
 				}
