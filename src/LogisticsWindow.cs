@@ -68,7 +68,7 @@ public class LogisticsWindow : MonoBehaviour {
 	/// up equal to the number of player HQs, so a side with no HQ has zero pages.
 	/// </summary>
 	public void DisplayLogistics(bool cpuTurn) {
-		var hqUnitName = missionControl.GetComponent<MissionControl>().hqUnitType;	// Set the headquarters type lookup text
+		var hqUnitType = missionControl.GetComponent<MissionControl>().hqUnitType;	// Set the headquarters unit type to look for
 		missionControl.GetComponent<MissionControl>().mapEnabled = false;			// Disable map selections
 					
 		unitList.Clear();	// Clear the list of all units
@@ -83,7 +83,7 @@ public class LogisticsWindow : MonoBehaviour {
 		foreach (GameObject refUnit in unitControl.GetComponent<UnitControl>().everyUnit) {		// Go through all the units
 			if(refUnit.GetComponent<Infantry>().PlayerUnit()) {
 				unitList.Add(refUnit);														// Add this unit to the list
-				if(refUnit.GetComponent<Infantry>().unitType == hqUnitName) { 				// If this unit is a hq unit
+				if(refUnit.GetComponent<Infantry>().unitType == hqUnitType) { 				// If this unit is a hq unit
 					hqList.Add(refUnit);														// Add it to the hq list
 					pageCount++;																// Increment the page count
 	            }
