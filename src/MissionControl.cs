@@ -284,7 +284,7 @@ public class MissionControl : MonoBehaviour {
 				GameObject currentHex = thisRow.hexCol[x];
 				
 				// Each row sits 1.3 units further along -z, starting 80 units along +z.
-				currentHex.transform.Translate(0, -1, (float)(y * -1.3f) + 80);
+				currentHex.transform.Translate(0, -1, (y * -1.3f) + 80);
 				
 				currentHex.GetComponent<Sector>().sectorX = x;
 				currentHex.GetComponent<Sector>().sectorY = y;
@@ -317,7 +317,7 @@ public class MissionControl : MonoBehaviour {
 		foreach(GameObject objective in objectiveSector) {
 			
 			// objectives must be at least as long as objectiveSector.
-			objectives[objectiveCounter] = (GameObject) Instantiate(objectivePrefab);
+			objectives[objectiveCounter] = Instantiate(objectivePrefab);
 			
 			float objectiveX = objective.transform.position.x;
 			float objectiveY = objective.transform.position.y;
@@ -812,16 +812,16 @@ public class MissionControl : MonoBehaviour {
 	/// </summary>
 	public void FindNextUnit(bool _selectUnit) {
 		
-		GameObject smallestId = null;
+		GameObject smallestIdUnit = null;
 		GameObject nextUnit = null;
 		GameObject bestUnit = null;
 		// 99999 is the "none found" sentinel. It assumes every unitId is below 99999.
 		int smallestIdValue = 99999;
-		int _biggestId = 0;
+		int selectedId = 0;
 		int nextIdValue = 99999;
 
 		if(selectedUnit != null) {
-			_biggestId = selectedUnit.GetComponent<Infantry>().unitId;
+			selectedId = selectedUnit.GetComponent<Infantry>().unitId;
 		}
 		
 		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
@@ -833,9 +833,9 @@ public class MissionControl : MonoBehaviour {
 	
 					if(currentUnitId < smallestIdValue) {
 						smallestIdValue = currentUnitId;
-						smallestId = unitRef;
+						smallestIdUnit = unitRef;
 					}
-					if(currentUnitId > _biggestId && currentUnitId < nextIdValue) {
+					if(currentUnitId > selectedId && currentUnitId < nextIdValue) {
 						nextIdValue = currentUnitId;
 						nextUnit = unitRef;
 					}
@@ -844,7 +844,7 @@ public class MissionControl : MonoBehaviour {
 		}
 		
 		if(nextIdValue == 99999) {
-			bestUnit = smallestId;
+			bestUnit = smallestIdUnit;
 		} else {
 			bestUnit = nextUnit;
 		}
@@ -911,10 +911,10 @@ public class MissionControl : MonoBehaviour {
 		}
 		
 		combatFound = false;
-		foreach(GameObject unitProperties in unitControl.GetComponent<UnitControl>().allUnits) {
-			if(unitProperties.GetComponent<Infantry>().combatAvailable == true) {
+		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
+			if(unitRef.GetComponent<Infantry>().combatAvailable == true) {
 				combatFound = true;
-				unitProperties.GetComponent<Infantry>().sector1.GetComponent<Renderer>().material.mainTexture = redHex.GetComponent<Renderer>().material.mainTexture;
+				unitRef.GetComponent<Infantry>().sector1.GetComponent<Renderer>().material.mainTexture = redHex.GetComponent<Renderer>().material.mainTexture;
 			}
 		}
 		
@@ -940,9 +940,7 @@ public class MissionControl : MonoBehaviour {
 			_distance = _distance/2;
 		}
 		
-		GameObject mainHexString = unit.GetComponent<Infantry>().sector1;	
-		
-		SetDistance(mainHexString, _distance, unit);
+		SetDistance(unit.GetComponent<Infantry>().sector1, _distance, unit);
 		bool allied = alliedTurn;
 		if(playerCount == 1) {
 			allied = !computerAllies;
@@ -982,7 +980,6 @@ public class MissionControl : MonoBehaviour {
 		
 		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
 			if(unitRef.GetComponent<Infantry>().allied != alliedTurn && unitRef.GetComponent<Infantry>().unitStatus == 1) {
-				GameObject sector1Ref = unitRef.GetComponent<Infantry>().sector1;
 				if(unitRef.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance != -1 && unitRef.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance <= range && unitRef.GetComponent<Renderer>().enabled == true){
 					if(lightEnemyUnit == true) {
 						GameObject attackTarget = unitRef.GetComponent<Infantry>().sector1;
@@ -1046,8 +1043,7 @@ public class MissionControl : MonoBehaviour {
 				unitRef.GetComponent<Infantry>().combatComplete == false && unitRef.GetComponent<Infantry>().sector1 != null &&
 				unitRef.GetComponent<Infantry>().resting == false
 				) {
-					GameObject currentHex = unitRef.GetComponent<Infantry>().sector1;
-					SetDistance(currentHex, unitRef.GetComponent<Infantry>().range, unitRef);
+					SetDistance(unitRef.GetComponent<Infantry>().sector1, unitRef.GetComponent<Infantry>().range, unitRef);
 					LightEnemyUnit(unitRef, unitRef.GetComponent<Infantry>().range, false);
 					UnsetDistance();
 				}
@@ -1555,9 +1551,9 @@ public class MissionControl : MonoBehaviour {
 	/// hex holds a friendly unit first, the result is false even if an enemy is also listed there.
 	/// </summary>
 	private bool CheckCombat(GameObject hex) {
-		foreach(GameObject combatSector in unitControl.GetComponent<UnitControl>().allUnits) {
-			if(combatSector.GetComponent<Infantry>().sector1 == hex) {
-				if(combatSector.GetComponent<Infantry>().allied != alliedTurn) {
+		foreach(GameObject unitRef in unitControl.GetComponent<UnitControl>().allUnits) {
+			if(unitRef.GetComponent<Infantry>().sector1 == hex) {
+				if(unitRef.GetComponent<Infantry>().allied != alliedTurn) {
 					return true;
 				} else {
 					return false;
