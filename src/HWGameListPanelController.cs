@@ -175,7 +175,6 @@ public class HWGameListPanelController : MonoBehaviour
         {
             saveGame.GetComponent<SaveGameScreen>().ParseOnlineResults(whatScenario, turnData.myStringData);
         }
-        Debug.Log("Step 5");
         Hide();
     }
 
