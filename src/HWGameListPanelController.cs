@@ -232,8 +232,7 @@ public class HWGameListPanelController : MonoBehaviour
         this.gameObject.GetComponent<CanvasGroup>().interactable = true;
 
 		//Also delete the local save file
-        string gameInfo = "OnlineArnhem" + saveGameId.ToString();
-        PlayerPrefs.DeleteKey(gameInfo);
+        PlayerPrefs.DeleteKey("OnlineArnhem" + saveGameId.ToString());
     }
 		
 	/// <summary>
