@@ -60,7 +60,7 @@ public class HWJoinGamePanelController : MonoBehaviour {
 		this.gameObject.GetComponent<CanvasGroup>().interactable = true;
 		
 		if ((int)jsonResult["success"] != 1) {
-			multiplayerManager.ShowError((string)jsonResult["error"].ToString());
+			multiplayerManager.ShowError(jsonResult["error"].ToString());
 			return;
 		}
 
@@ -76,7 +76,7 @@ public class HWJoinGamePanelController : MonoBehaviour {
 			row.GetComponent<HWJoinGameData>().opponentSide = (int)game["Player1Side"];
 
 			rowLayout.FindChild("Scenario").GetComponent<Text>().text = ((Defines.Scenario)((int)game["GameTypeID"])).ToString().ToWords();
-			rowLayout.FindChild("Opponent").GetComponent<Text>().text = (string)game["Player1DisplayName"].ToString();
+			rowLayout.FindChild("Opponent").GetComponent<Text>().text = game["Player1DisplayName"].ToString();
 		}
 	}
 
@@ -100,7 +100,7 @@ public class HWJoinGamePanelController : MonoBehaviour {
 		this.gameObject.GetComponent<CanvasGroup>().interactable = true;
 		
 		if ((int)jsonResult["success"] != 1) {
-			multiplayerManager.ShowError((string)jsonResult["error"].ToString());
+			multiplayerManager.ShowError(jsonResult["error"].ToString());
 			return;
 		}
 		

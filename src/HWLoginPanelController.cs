@@ -76,12 +76,12 @@ public class HWLoginPanelController : MonoBehaviour {
 		}
 		
 		if ((int)jsonResult["success"] != 1) {
-			multiplayerManager.ShowError((string)jsonResult["error"].ToString());
+			multiplayerManager.ShowError(jsonResult["error"].ToString());
 			return;
 		}
 
 		NetworkData.id = (int)jsonResult["id"];
-		NetworkData.key = (string)jsonResult["key"].ToString();
+		NetworkData.key = jsonResult["key"].ToString();
 
 		this.Hide();
 		multiplayerManager.username = usernameInput.text;
