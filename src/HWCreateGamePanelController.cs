@@ -40,18 +40,18 @@ public class HWCreateGamePanelController : MonoBehaviour
 
         // The first scenario toggle that is on wins; if none of the last three is on, scenario 0
         // is sent.
-        int scenario = 0;
+        int scenario = (int)Defines.Scenario.Grave;
         if (scenarioNijmegen.isOn)
         {
-            scenario = 1;
+            scenario = (int)Defines.Scenario.Nijmegen;
         }
         else if (scenarioArnhem.isOn)
         {
-            scenario = 2;
+            scenario = (int)Defines.Scenario.Arnhem;
         }
         else if (scenarioMarketGarden.isOn)
         {
-            scenario = 3;
+            scenario = (int)Defines.Scenario.MarketGarden;
         }
 
         WWWForm form = new WWWForm();
