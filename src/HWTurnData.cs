@@ -18,7 +18,6 @@ public class HWTurnData
 	/// </summary>
 	public string Serialize() 
 	{
-        string result = string.Empty;
         var serializer = new XmlSerializer(this.GetType());
         using (var writer = new StringWriter())
         {
