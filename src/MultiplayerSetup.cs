@@ -184,7 +184,7 @@ public class MultiplayerSetup : MonoBehaviour {
 					IEnumerable<ParseUser> objects = t.Result;
 					int objCount = 0;
 					
-					foreach (ParseUser obj in objects) {
+					foreach (ParseUser user in objects) {
 						objCount++;
 						
 					}
@@ -211,7 +211,7 @@ public class MultiplayerSetup : MonoBehaviour {
 					IEnumerable<ParseUser> objects = t.Result;
 					int objCount = 0;
 					
-					foreach (ParseUser obj3 in objects) {
+					foreach (ParseUser user in objects) {
 						objCount++;
 						
 					}
@@ -235,7 +235,7 @@ public class MultiplayerSetup : MonoBehaviour {
 					IEnumerable<ParseUser> objects = t.Result;
 					int objCount = 0;
 					
-					foreach (ParseUser obj in objects) {
+					foreach (ParseUser user in objects) {
 						objCount++;
 						
 					}
