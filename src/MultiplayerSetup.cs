@@ -488,12 +488,12 @@ public class MultiplayerSetup : MonoBehaviour {
 			} else {
 				IEnumerable<ParseObject> objects = t.Result;
 				
-				bool clickOnce = false;
+				bool gameChosen = false;
 				
 				foreach (ParseObject obj in objects) {
 
-					if (!clickOnce && obj.Get<string>("player1") != _playerName && obj.Get<string>("timeLimit") == _timeLimit && obj.Get<string>("Scenario") == _pickScenario) {
-						clickOnce = true;
+					if (!gameChosen && obj.Get<string>("player1") != _playerName && obj.Get<string>("timeLimit") == _timeLimit && obj.Get<string>("Scenario") == _pickScenario) {
+						gameChosen = true;
 						foundRandom = true;
 						randomGame = obj;
 					}
