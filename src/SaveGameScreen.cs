@@ -199,8 +199,6 @@ public class SaveGameScreen : MonoBehaviour {
 		string f_minute = string.Empty;
 		int f_turn = -1;
 		lineContent = result;
-		bool tempB = false;
-		int tempC = 2;
 
 		Debug.Log ("Result is " + result);
 
@@ -223,7 +221,6 @@ public class SaveGameScreen : MonoBehaviour {
 		missionControl.GetComponent<MissionControl>().dateMonth = int.Parse (f_month);
 		missionControl.GetComponent<MissionControl>().timeHour = int.Parse (f_hour);
 		missionControl.GetComponent<MissionControl>().timeMinute = int.Parse (f_minute);
-		string tempFormat = "yyyyMMddHHmmss";
 		int tempDay = 36;
 		int tempHour = 36;
 		tempDay = missionControl.GetComponent<MissionControl>().dateDay;
@@ -231,7 +228,6 @@ public class SaveGameScreen : MonoBehaviour {
 		// Set up game to reflect loaded details
 		newGameScreen.GetComponent<NewGame>().scenarioNo = int.Parse (scenarioNo);
 		newGameScreen.GetComponent<NewGame>().SetScenarioText();
-		string tempMonth = string.Empty;
 		tempDay = missionControl.GetComponent<MissionControl>().dateDay;
 		tempHour = missionControl.GetComponent<MissionControl>().timeHour;
 		saveHour = tempHour;
