@@ -336,38 +336,38 @@ public class SaveGameScreen : MonoBehaviour {
 	/// the Allied turn.
 	/// </summary>
 	private int CalcNextPlayer (int _playerNo, int _playerCount) {
-		int tempC = 0;
+		int sideSlot = 0;
 		if (_playerCount == 2) {
 			if (_playerNo == 1) {
-				tempC = 0;
+				sideSlot = 0;
 			} else {
-				tempC = 3;
+				sideSlot = 3;
 			}
 		} else if (_playerCount == 3) {
 			if (_playerNo == 1) {
-				tempC = 0;
+				sideSlot = 0;
 			} else if (_playerNo == 2) {
-				tempC = 2;
+				sideSlot = 2;
 			} else {
-				tempC = 3;
+				sideSlot = 3;
 			}
 		} else if (_playerCount == 4) {
 			if (_playerNo == 1) {
-				tempC = 0;
+				sideSlot = 0;
 			} else if (_playerNo == 2) {
-				tempC = 1;
+				sideSlot = 1;
 			} else if (_playerNo == 3) {
-				tempC = 2;
+				sideSlot = 2;
 			} else if (_playerNo == 4) {
-				tempC = 3;
+				sideSlot = 3;
 			}
 		}
-		if (tempC == 3) {
+		if (sideSlot == 3) {
 			missionControl.GetComponent<MissionControl>().alliedTurn = false;
 		} else {
 			missionControl.GetComponent<MissionControl>().alliedTurn = true;
 		}
-		return tempC;
+		return sideSlot;
 	}
 
 	private void CheckResign (int gameNo) {
