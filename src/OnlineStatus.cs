@@ -19,7 +19,7 @@ public class OnlineStatus : MonoBehaviour
 	public string versionNo = "120";
 	public string versionFound = "0";
 	
-	float theTime;
+	float lastCheckTime;
 	bool checkingServer;
 	bool gameStart = true;
 
@@ -48,7 +48,7 @@ public class OnlineStatus : MonoBehaviour
 			return;
 		}
 
-		float elapsed = Time.time - theTime;
+		float elapsed = Time.time - lastCheckTime;
 		
 		// gameStart forces one check on the first frame the box is visible; after that only every
 		// 60 seconds.
@@ -88,7 +88,7 @@ public class OnlineStatus : MonoBehaviour
 		onlineStatus.texture = greenBox;
 		// Zero makes elapsed equal Time.time, which is normally over 60 by then, so a check starts
 		// next frame.
-		theTime = 0;
+		lastCheckTime = 0;
 	}
 	
 	void DisableOnlineBox ()
@@ -103,7 +103,7 @@ public class OnlineStatus : MonoBehaviour
 		Debug.Log ("Checking server status");
 
 		gameStart = false;
-		theTime = Time.time;
+		lastCheckTime = Time.time;
 		resStatus = false;
 		
 		ParseQuery<ParseObject> query = ParseObject.GetQuery ("ArnhemVersion");
