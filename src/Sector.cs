@@ -67,33 +67,33 @@ public class Sector : MonoBehaviour {
 	/// </summary>
 	public GameObject[] GetAdjacentHex () {
 		GameObject[] adjacentHex = new GameObject[6];
-		int tempC = 0;
-		int tempD = 0;
+		int westShift = 0;
+		int eastShift = 0;
 		// On even rows the west neighbours shift X by -1, and on odd rows the east neighbours
 		// shift X by +1. For example, (5,4) has NE (5,3) and NW (4,3).
 		if (sectorY % 2 == 0) {
-			tempC = 1;
+			westShift = 1;
 		} else {
-			tempD = 1;
+			eastShift = 1;
 		}
 		if (sectorY > 1) {
 			adjacentHex[0] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX, sectorY-2];
 		}
 		// The map covers X from 0 to 16 and Y from 0 to 97.
-		if (sectorX < 17-tempD && sectorY > 0) {
-			adjacentHex[1] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY-1];
+		if (sectorX < 17-eastShift && sectorY > 0) {
+			adjacentHex[1] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+eastShift, sectorY-1];
 		}
-		if (sectorX < 17-tempD && sectorY < 97) {
-			adjacentHex[2] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY+1];
+		if (sectorX < 17-eastShift && sectorY < 97) {
+			adjacentHex[2] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+eastShift, sectorY+1];
 		}
 		if (sectorY < 96) {
 			adjacentHex[3] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX, sectorY+2];
 		}
-		if (sectorX >= tempC && sectorY < 97) {
-			adjacentHex[4] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-tempC, sectorY+1];
+		if (sectorX >= westShift && sectorY < 97) {
+			adjacentHex[4] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-westShift, sectorY+1];
 		}
-		if (sectorX >= tempC && sectorY > 0) {
-			adjacentHex[5] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-tempC, sectorY-1];
+		if (sectorX >= westShift && sectorY > 0) {
+			adjacentHex[5] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-westShift, sectorY-1];
 		}
 		return adjacentHex;
 	}
