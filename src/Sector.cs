@@ -104,54 +104,54 @@ public class Sector : MonoBehaviour {
 	/// </summary>
 	public void DisplaySector () {
 		UndisplaySector ();
-		string tempC = string.Empty;
-		Sprite tempT = null;
+		string sectorType = string.Empty;
+		Sprite sectorSprite = null;
 		// Later flags win, so bridge beats town and town beats ferry, river, woodland, marsh and
 		// field. Road only adds " & Road" when there is no town.
 		if (field) {
-			tempC = "Fields";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[1];
+			sectorType = "Fields";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[1];
 		}
 		if (marsh) {
-			tempC = "Marsh";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[2];
+			sectorType = "Marsh";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[2];
 		}
 		if (woodland) {
-			tempC = "Woodland";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[7];
+			sectorType = "Woodland";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[7];
 		}
 		if (river) {
-			tempC = "River";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
+			sectorType = "River";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
 		}
 		if (ferry) {
-			tempC = "Ferry";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
+			sectorType = "Ferry";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
 		}
 		if (town) {
-			tempC = "Town";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[4];
+			sectorType = "Town";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[4];
 		}
 		if (road && !town) {
-			tempC += " & Road";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[3];
+			sectorType += " & Road";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[3];
 		}
 		if (canalN || canalNE || canalNW || canalS || canalSE || canalSW) {
 			if (!town) {
-				tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
+				sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
 			}
 		}
 		if (arnhemBridge) {
-			tempC = "Arnhem Bridge";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[5];
+			sectorType = "Arnhem Bridge";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[5];
 		}
 		if (nijmegenBridge) {
-			tempC = "Nijmegen Bridge";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[6];
+			sectorType = "Nijmegen Bridge";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[6];
 		}
 		setCommandBar.GetComponent<SetCommandBar>().sectorText.text =  sectorX.ToString ("00") + "    " + sectorY.ToString ("00");
-		setCommandBar.GetComponent<SetCommandBar>().sectorTypeText.text =  tempC;
-		setCommandBar.GetComponent<SetCommandBar>().sectorImage.sprite =  tempT;
+		setCommandBar.GetComponent<SetCommandBar>().sectorTypeText.text =  sectorType;
+		setCommandBar.GetComponent<SetCommandBar>().sectorImage.sprite =  sectorSprite;
 		missionControl.GetComponent<MissionControl>().ClearGrid (false);
 
 		// Make sure arrow is out of the way at start of new hex display
