@@ -235,21 +235,21 @@ public class Sector : MonoBehaviour {
 	/// ferry and river. A hex with no terrain flag costs 1.
 	/// </summary>
 	public float GetMoveCost (GameObject unitType, int direction) {
-		float tempC = 1f;
+		float cost = 1f;
 		if (road) {
-			tempC = unitType.GetComponent<UnitDetails>().roadMovement;
+			cost = unitType.GetComponent<UnitDetails>().roadMovement;
 		} else if (town) {
-			tempC = unitType.GetComponent<UnitDetails>().townMovement;
+			cost = unitType.GetComponent<UnitDetails>().townMovement;
 		} else if (field) {
-			tempC = unitType.GetComponent<UnitDetails>().fieldMovement;
+			cost = unitType.GetComponent<UnitDetails>().fieldMovement;
 		} else if (marsh) {
-			tempC = unitType.GetComponent<UnitDetails>().marshMovement;
+			cost = unitType.GetComponent<UnitDetails>().marshMovement;
 		} else if (woodland) {
-			tempC = unitType.GetComponent<UnitDetails>().woodMovement;
+			cost = unitType.GetComponent<UnitDetails>().woodMovement;
 		} else if (ferry) {
-			tempC = unitType.GetComponent<UnitDetails>().ferryMovement;
+			cost = unitType.GetComponent<UnitDetails>().ferryMovement;
 		} else if (river) {
-			tempC = unitType.GetComponent<UnitDetails>().riverMovement;
+			cost = unitType.GetComponent<UnitDetails>().riverMovement;
 		}
 		// A road carries units over a canal, so the canal surcharge is skipped.
 		if (road) {
@@ -258,9 +258,9 @@ public class Sector : MonoBehaviour {
 		// The canal flag names the hex side being crossed. Entering in direction 0 (N) crosses the
 		// south side, so each direction pairs with its opposite canal.
 		if (canalS && direction == 0 || canalSW && direction == 1 || canalNW && direction == 2 || canalN && direction == 3 || canalNE && direction == 4 || canalSE && direction == 5) {
-			tempC += unitType.GetComponent<UnitDetails>().canalMovement;
+			cost += unitType.GetComponent<UnitDetails>().canalMovement;
 		}
-		return tempC;
+		return cost;
 	}
 
 	/// <summary>
