@@ -115,8 +115,8 @@ public class CameraControl : MonoBehaviour
 		}
 
 		float fwdBk = Input.GetAxis ("Mouse ScrollWheel");
-		float updown = Input.GetAxis ("Horizontal") * Time.deltaTime * cameraSpeed * (gameSettings.GetComponent<GameSettings>().mapScrollSpeed + 0.5f);
-		float rightleft = Input.GetAxis ("Vertical") * Time.deltaTime * cameraSpeed * (gameSettings.GetComponent<GameSettings>().mapScrollSpeed + 0.5f);
+		float leftRight = Input.GetAxis ("Horizontal") * Time.deltaTime * cameraSpeed * (gameSettings.GetComponent<GameSettings>().mapScrollSpeed + 0.5f);
+		float upDown = Input.GetAxis ("Vertical") * Time.deltaTime * cameraSpeed * (gameSettings.GetComponent<GameSettings>().mapScrollSpeed + 0.5f);
 	
 		// Shift or the scroll wheel zooms instead of panning, and the wheel replaces the key
 		// value. The height changes by a tenth of the value.
@@ -124,18 +124,18 @@ public class CameraControl : MonoBehaviour
 		{
 			if(fwdBk != 0)
 			{
-				rightleft = fwdBk * Time.deltaTime * cameraSpeed * mouseSpeed * (gameSettings.GetComponent<GameSettings>().mapScrollSpeed + 0.5f);
+				upDown = fwdBk * Time.deltaTime * cameraSpeed * mouseSpeed * (gameSettings.GetComponent<GameSettings>().mapScrollSpeed + 0.5f);
 			}
 
-			float tempY = Camera.main.transform.position.y + (rightleft / 10);
+			float tempY = Camera.main.transform.position.y + (upDown / 10);
 			tempY = Mathf.Clamp (tempY, 200f, 1000f);
 			Camera.main.transform.position = new Vector3 (Camera.main.transform.position.x, tempY, Camera.main.transform.position.z);
 		}
 		else 
 		{
-			if (updown != 0 || rightleft != 0)
+			if (leftRight != 0 || upDown != 0)
 			{
-				transform.Translate (updown, 0, rightleft, Space.World);
+				transform.Translate (leftRight, 0, upDown, Space.World);
 				CameraBoundary ();
 			}
 		}
