@@ -5,7 +5,7 @@ public class Explosion : MonoBehaviour {
 	public Texture[] explosionTexture;
 	public AudioClip boomSound;
 	
-	float startTime;
+	float frameTime;
 	int imageIndex;
 	
 	/// <summary>
@@ -14,13 +14,13 @@ public class Explosion : MonoBehaviour {
 	/// </summary>
 	void Start() {
 		gameObject.GetComponent<GUITexture>().texture = explosionTexture[0];
-		startTime = 0;
+		frameTime = 0;
 		GetComponent<AudioSource>().PlayOneShot(boomSound);
 	}
 	
 	void Update() {
-		startTime += Time.deltaTime;
-		if (startTime > 0.1f) {
+		frameTime += Time.deltaTime;
+		if (frameTime > 0.1f) {
 			imageIndex++;
 			// After the last frame the object destroys itself, so it must not be reused.
 			if (imageIndex >= explosionTexture.Length) {
@@ -28,7 +28,7 @@ public class Explosion : MonoBehaviour {
 			}
 			else {
 				gameObject.GetComponent<GUITexture>().texture = explosionTexture[imageIndex];				
-				startTime = 0;
+				frameTime = 0;
 			}
 		}
 	}
