@@ -17,9 +17,9 @@ public class SplashScreen : MonoBehaviour
 	public bool pauseOn;
 	private float thisTime;
 
-	private float getWidth;
-	private float successX;
-	private float successY;
+	private float barWidth;
+	private float barX;
+	private float barY;
 	private float scale;
 
 	void Update()
@@ -62,8 +62,8 @@ public class SplashScreen : MonoBehaviour
 
 		scale = missionControl.GetComponent<GuiScaler>().scaleMain;
 		// The bar origin is captured here so UpdateSplash changes only width and height.
-		successX = splashProgress.pixelInset.x;
-		successY = splashProgress.pixelInset.y;
+		barX = splashProgress.pixelInset.x;
+		barY = splashProgress.pixelInset.y;
 
 
 	}
@@ -85,9 +85,9 @@ public class SplashScreen : MonoBehaviour
 	public void UpdateSplash()
 	{
 		// A full bar is 128 pixels before scaling, e.g. 3 of 4 done gives 96.
-		getWidth = (splashDone/splashTotal) * 128;
+		barWidth = (splashDone/splashTotal) * 128;
 		
-		splashProgress.pixelInset = new Rect(successX,successY, getWidth * scale, 15 * scale);
+		splashProgress.pixelInset = new Rect(barX,barY, barWidth * scale, 15 * scale);
 	}
 
 }
