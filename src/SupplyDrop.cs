@@ -92,7 +92,7 @@ public class SupplyDrop : MonoBehaviour
 	public void DropSupply(GameObject _dropHex)
 	{
 		//Supply prefab is the actual 3d object not the supply representation
-		GameObject supplyDrop = (GameObject)Instantiate(supplyPrefab);
+		GameObject supplyDrop = Instantiate(supplyPrefab);
 		// Recording the object on the sector is what lets the drop-zone check and SaveGame see it.
 		_dropHex.GetComponent<Sector>().supplyPrefab = supplyDrop;
 
