@@ -97,17 +97,17 @@ public class AirDrop : MonoBehaviour {
 		// A hex counts as free only when no unit in allUnits has it as sector1.
 		foreach (GameObject sector in dropZone.GetComponent<DropZone>().dzSector)
 		{
-			bool checkOK = true;
+			bool hexFree = true;
 
 			foreach (GameObject unitCheck in unitControl.GetComponent<UnitControl>().allUnits)
 			{
 				if(unitCheck.GetComponent<Infantry>().sector1 == sector)
 				{
-					checkOK = false;
+					hexFree = false;
 				}
 			}
 
-			if(checkOK)
+			if(hexFree)
 			{
 				dropHex.Add(sector);
 				hexCount++;

@@ -52,16 +52,16 @@ public class SupplyDrop : MonoBehaviour
 		{
 			// A sector is skipped if any unit's sector1 is on it or it already holds a drop, so
 			// drops never stack.
-			bool checkOK = true;
+			bool hexFree = true;
 			foreach (GameObject unitCheck in unitControl.GetComponent<UnitControl>().allUnits)
 			{
 				if (unitCheck.GetComponent<Infantry>().sector1 == sector)
-				{checkOK = false;}
+				{hexFree = false;}
 			}
 			if (sector.GetComponent<Sector>().supplyPrefab != null)
-			{checkOK = false;}
+			{hexFree = false;}
 
-			if (checkOK==true)
+			if (hexFree==true)
 			{			
 				dropHex.Add (sector);
 				hexCount++;
