@@ -35,7 +35,7 @@ public class AirDrop : MonoBehaviour {
 			{
 				if(playUnit)
 				{
-					if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == 3)
+					if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == (int)Defines.Scenario.MarketGarden)
 					{
 						if (unit.GetComponent<Infantry> ().unitStatus == 0 && unit.GetComponent<Infantry>().unitDZ != null) 
 						{
@@ -58,7 +58,7 @@ public class AirDrop : MonoBehaviour {
 		{
 			if(unit.GetComponent<Infantry>().allied == GetComponent<MissionControl>().alliedTurn)
 			{
-				if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == 3)
+				if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == (int)Defines.Scenario.MarketGarden)
 				{
 					if(unit.GetComponent<Infantry>().unitStatus == 0 && unit.GetComponent<Infantry>().startingSector != null)
 					{

@@ -49,7 +49,7 @@ public class UnitControl : MonoBehaviour {
 		foreach(GameObject unit in GameObject.FindGameObjectsWithTag("Unit")) {
 			unit.GetComponent<Infantry>().StartUnit();
 			unit.GetComponent<Infantry>().unitStatus = 0;
-			if(scenarioNo == 3 || (unit.GetComponent<Infantry>().scenarioNo == scenarioNo && (unit.GetComponent<Infantry>().scenarioMPlayer || (missionControl.GetComponent<MissionControl>().playerCount == 1 && !missionControl.GetComponent<MissionControl>().computerAllies)))) {
+			if(scenarioNo == (int)Defines.Scenario.MarketGarden || (unit.GetComponent<Infantry>().scenarioNo == scenarioNo && (unit.GetComponent<Infantry>().scenarioMPlayer || (missionControl.GetComponent<MissionControl>().playerCount == 1 && !missionControl.GetComponent<MissionControl>().computerAllies)))) {
 				// Scenario 3 takes every unit; otherwise the unit's scenarioNo must match and it must suit the current player setup.
 				everyUnsortedUnit.Add(unit);
 				unitListSize ++;
