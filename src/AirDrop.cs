@@ -27,13 +27,13 @@ public class AirDrop : MonoBehaviour {
 
 		foreach (GameObject unit in unitControl.GetComponent<UnitControl>().everyUnit)
 		{
-			bool playUnit = unit.GetComponent<Infantry> ().PlayerUnit();
+			bool playerUnit = unit.GetComponent<Infantry> ().PlayerUnit();
 
 			// A unit is due on its drop day once the hour is reached, or on any later day.
 			if ((unit.GetComponent<Infantry> ().dropDay == GetComponent<MissionControl>().dateDay && unit.GetComponent<Infantry> ().dropTime <= GetComponent<MissionControl>().timeHour) 
 				|| unit.GetComponent<Infantry> ().dropDay < GetComponent<MissionControl>().dateDay) 
 			{
-				if(playUnit)
+				if(playerUnit)
 				{
 					if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == (int)Defines.Scenario.MarketGarden)
 					{
