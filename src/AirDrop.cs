@@ -27,15 +27,15 @@ public class AirDrop : MonoBehaviour {
 
 		foreach (GameObject unit in unitControl.GetComponent<UnitControl>().everyUnit)
 		{
-			bool playUnit = unit.GetComponent<Infantry> ().PlayerUnit();
+			bool playerUnit = unit.GetComponent<Infantry> ().PlayerUnit();
 
 			// A unit is due on its drop day once the hour is reached, or on any later day.
 			if ((unit.GetComponent<Infantry> ().dropDay == GetComponent<MissionControl>().dateDay && unit.GetComponent<Infantry> ().dropTime <= GetComponent<MissionControl>().timeHour) 
 				|| unit.GetComponent<Infantry> ().dropDay < GetComponent<MissionControl>().dateDay) 
 			{
-				if(playUnit)
+				if(playerUnit)
 				{
-					if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == 3)
+					if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == (int)Defines.Scenario.MarketGarden)
 					{
 						if (unit.GetComponent<Infantry> ().unitStatus == 0 && unit.GetComponent<Infantry>().unitDZ != null) 
 						{
@@ -58,7 +58,7 @@ public class AirDrop : MonoBehaviour {
 		{
 			if(unit.GetComponent<Infantry>().allied == GetComponent<MissionControl>().alliedTurn)
 			{
-				if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == 3)
+				if(unit.GetComponent<Infantry>().scenarioNo == GetComponent<MissionControl>().scenarioNo || GetComponent<MissionControl>().scenarioNo == (int)Defines.Scenario.MarketGarden)
 				{
 					if(unit.GetComponent<Infantry>().unitStatus == 0 && unit.GetComponent<Infantry>().startingSector != null)
 					{
@@ -97,17 +97,17 @@ public class AirDrop : MonoBehaviour {
 		// A hex counts as free only when no unit in allUnits has it as sector1.
 		foreach (GameObject sector in dropZone.GetComponent<DropZone>().dzSector)
 		{
-			bool checkOK = true;
+			bool hexFree = true;
 
 			foreach (GameObject unitCheck in unitControl.GetComponent<UnitControl>().allUnits)
 			{
 				if(unitCheck.GetComponent<Infantry>().sector1 == sector)
 				{
-					checkOK = false;
+					hexFree = false;
 				}
 			}
 
-			if(checkOK)
+			if(hexFree)
 			{
 				dropHex.Add(sector);
 				hexCount++;

@@ -67,33 +67,33 @@ public class Sector : MonoBehaviour {
 	/// </summary>
 	public GameObject[] GetAdjacentHex () {
 		GameObject[] adjacentHex = new GameObject[6];
-		int tempC = 0;
-		int tempD = 0;
+		int westShift = 0;
+		int eastShift = 0;
 		// On even rows the west neighbours shift X by -1, and on odd rows the east neighbours
 		// shift X by +1. For example, (5,4) has NE (5,3) and NW (4,3).
 		if (sectorY % 2 == 0) {
-			tempC = 1;
+			westShift = 1;
 		} else {
-			tempD = 1;
+			eastShift = 1;
 		}
 		if (sectorY > 1) {
 			adjacentHex[0] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX, sectorY-2];
 		}
 		// The map covers X from 0 to 16 and Y from 0 to 97.
-		if (sectorX < 17-tempD && sectorY > 0) {
-			adjacentHex[1] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY-1];
+		if (sectorX < 17-eastShift && sectorY > 0) {
+			adjacentHex[1] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+eastShift, sectorY-1];
 		}
-		if (sectorX < 17-tempD && sectorY < 97) {
-			adjacentHex[2] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+tempD, sectorY+1];
+		if (sectorX < 17-eastShift && sectorY < 97) {
+			adjacentHex[2] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX+eastShift, sectorY+1];
 		}
 		if (sectorY < 96) {
 			adjacentHex[3] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX, sectorY+2];
 		}
-		if (sectorX >= tempC && sectorY < 97) {
-			adjacentHex[4] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-tempC, sectorY+1];
+		if (sectorX >= westShift && sectorY < 97) {
+			adjacentHex[4] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-westShift, sectorY+1];
 		}
-		if (sectorX >= tempC && sectorY > 0) {
-			adjacentHex[5] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-tempC, sectorY-1];
+		if (sectorX >= westShift && sectorY > 0) {
+			adjacentHex[5] = missionControl.GetComponent<MissionControl>().hexGrid[sectorX-westShift, sectorY-1];
 		}
 		return adjacentHex;
 	}
@@ -104,54 +104,54 @@ public class Sector : MonoBehaviour {
 	/// </summary>
 	public void DisplaySector () {
 		UndisplaySector ();
-		string tempC = string.Empty;
-		Sprite tempT = null;
+		string sectorType = string.Empty;
+		Sprite sectorSprite = null;
 		// Later flags win, so bridge beats town and town beats ferry, river, woodland, marsh and
 		// field. Road only adds " & Road" when there is no town.
 		if (field) {
-			tempC = "Fields";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[1];
+			sectorType = "Fields";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[1];
 		}
 		if (marsh) {
-			tempC = "Marsh";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[2];
+			sectorType = "Marsh";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[2];
 		}
 		if (woodland) {
-			tempC = "Woodland";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[7];
+			sectorType = "Woodland";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[7];
 		}
 		if (river) {
-			tempC = "River";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
+			sectorType = "River";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
 		}
 		if (ferry) {
-			tempC = "Ferry";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
+			sectorType = "Ferry";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
 		}
 		if (town) {
-			tempC = "Town";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[4];
+			sectorType = "Town";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[4];
 		}
 		if (road && !town) {
-			tempC += " & Road";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[3];
+			sectorType += " & Road";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[3];
 		}
 		if (canalN || canalNE || canalNW || canalS || canalSE || canalSW) {
 			if (!town) {
-				tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
+				sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[0];
 			}
 		}
 		if (arnhemBridge) {
-			tempC = "Arnhem Bridge";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[5];
+			sectorType = "Arnhem Bridge";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[5];
 		}
 		if (nijmegenBridge) {
-			tempC = "Nijmegen Bridge";
-			tempT = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[6];
+			sectorType = "Nijmegen Bridge";
+			sectorSprite = setCommandBar.GetComponent<SetCommandBar>().terrainSprite[6];
 		}
 		setCommandBar.GetComponent<SetCommandBar>().sectorText.text =  sectorX.ToString ("00") + "    " + sectorY.ToString ("00");
-		setCommandBar.GetComponent<SetCommandBar>().sectorTypeText.text =  tempC;
-		setCommandBar.GetComponent<SetCommandBar>().sectorImage.sprite =  tempT;
+		setCommandBar.GetComponent<SetCommandBar>().sectorTypeText.text =  sectorType;
+		setCommandBar.GetComponent<SetCommandBar>().sectorImage.sprite =  sectorSprite;
 		missionControl.GetComponent<MissionControl>().ClearGrid (false);
 
 		// Make sure arrow is out of the way at start of new hex display
@@ -235,21 +235,21 @@ public class Sector : MonoBehaviour {
 	/// ferry and river. A hex with no terrain flag costs 1.
 	/// </summary>
 	public float GetMoveCost (GameObject unitType, int direction) {
-		float tempC = 1f;
+		float cost = 1f;
 		if (road) {
-			tempC = unitType.GetComponent<UnitDetails>().roadMovement;
+			cost = unitType.GetComponent<UnitDetails>().roadMovement;
 		} else if (town) {
-			tempC = unitType.GetComponent<UnitDetails>().townMovement;
+			cost = unitType.GetComponent<UnitDetails>().townMovement;
 		} else if (field) {
-			tempC = unitType.GetComponent<UnitDetails>().fieldMovement;
+			cost = unitType.GetComponent<UnitDetails>().fieldMovement;
 		} else if (marsh) {
-			tempC = unitType.GetComponent<UnitDetails>().marshMovement;
+			cost = unitType.GetComponent<UnitDetails>().marshMovement;
 		} else if (woodland) {
-			tempC = unitType.GetComponent<UnitDetails>().woodMovement;
+			cost = unitType.GetComponent<UnitDetails>().woodMovement;
 		} else if (ferry) {
-			tempC = unitType.GetComponent<UnitDetails>().ferryMovement;
+			cost = unitType.GetComponent<UnitDetails>().ferryMovement;
 		} else if (river) {
-			tempC = unitType.GetComponent<UnitDetails>().riverMovement;
+			cost = unitType.GetComponent<UnitDetails>().riverMovement;
 		}
 		// A road carries units over a canal, so the canal surcharge is skipped.
 		if (road) {
@@ -258,9 +258,9 @@ public class Sector : MonoBehaviour {
 		// The canal flag names the hex side being crossed. Entering in direction 0 (N) crosses the
 		// south side, so each direction pairs with its opposite canal.
 		if (canalS && direction == 0 || canalSW && direction == 1 || canalNW && direction == 2 || canalN && direction == 3 || canalNE && direction == 4 || canalSE && direction == 5) {
-			tempC += unitType.GetComponent<UnitDetails>().canalMovement;
+			cost += unitType.GetComponent<UnitDetails>().canalMovement;
 		}
-		return tempC;
+		return cost;
 	}
 
 	/// <summary>

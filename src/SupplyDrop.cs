@@ -52,16 +52,16 @@ public class SupplyDrop : MonoBehaviour
 		{
 			// A sector is skipped if any unit's sector1 is on it or it already holds a drop, so
 			// drops never stack.
-			bool checkOK = true;
+			bool hexFree = true;
 			foreach (GameObject unitCheck in unitControl.GetComponent<UnitControl>().allUnits)
 			{
 				if (unitCheck.GetComponent<Infantry>().sector1 == sector)
-				{checkOK = false;}
+				{hexFree = false;}
 			}
 			if (sector.GetComponent<Sector>().supplyPrefab != null)
-			{checkOK = false;}
+			{hexFree = false;}
 
-			if (checkOK==true)
+			if (hexFree==true)
 			{			
 				dropHex.Add (sector);
 				hexCount++;
@@ -92,7 +92,7 @@ public class SupplyDrop : MonoBehaviour
 	public void DropSupply(GameObject _dropHex)
 	{
 		//Supply prefab is the actual 3d object not the supply representation
-		GameObject supplyDrop = (GameObject)Instantiate(supplyPrefab);
+		GameObject supplyDrop = Instantiate(supplyPrefab);
 		// Recording the object on the sector is what lets the drop-zone check and SaveGame see it.
 		_dropHex.GetComponent<Sector>().supplyPrefab = supplyDrop;
 
