@@ -12,8 +12,8 @@ public class CpuMovement : MonoBehaviour {
 	public GameObject regroupSector;
 	public int xTargetObjective;
 	public GameObject xTargetSector;
-	int yTargetObjective;
-	GameObject yTargetSector;
+	int baseTargetObjective;
+	GameObject baseTargetSector;
 	public GameObject waypoint1;
 	public bool waypointReached;
 	public bool waypointPriority;
@@ -49,8 +49,8 @@ public class CpuMovement : MonoBehaviour {
 			thisBatHQ = null;
 		}
 		// Keeps the configured targets so SetTargetSector can restore them outside scenario 3.
-		yTargetSector = targetSector;
-		yTargetObjective = targetObjective;
+		baseTargetSector = targetSector;
+		baseTargetObjective = targetObjective;
 	}
 	
 	public void SetTargetSector() {
@@ -65,8 +65,8 @@ public class CpuMovement : MonoBehaviour {
 			}
 		}
 		else {
-			targetObjective = yTargetObjective;
-			targetSector = yTargetSector;			
+			targetObjective = baseTargetObjective;
+			targetSector = baseTargetSector;			
 		}
 		thisBatHQ = gameObject.GetComponent<Infantry>().hq;
 		thisDivHQ = null;
