@@ -227,18 +227,17 @@ public class CpuMovement : MonoBehaviour {
 					for (int y=0; y < maxY2;y++) {
 						targetMovement = hexGrid2[x,y];
 						if (targetMovement.GetComponent<Sector>().flatMoveTotal < bestMoveOption) {
-							// This local hides the enemyAdjacent field within the loop.
-							bool enemyAdjacent = false;
+							bool nextToEnemy = false;
 							foreach (GameObject targetAdj in targetMovement.GetComponent<Sector>().GetAdjacentHex()) {
 								foreach (GameObject thisUnit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
 									if (thisUnit.GetComponent<Infantry>().allied != missionControl.GetComponent<MissionControl>().alliedTurn) { 
 										if (thisUnit.GetComponent<Infantry>().sector1 == targetAdj) {
-											enemyAdjacent = true;
+											nextToEnemy = true;
 										}
 									}
 								}
 							}
-							if (!enemyAdjacent) {
+							if (!nextToEnemy) {
 								couldMove = targetMovement;
 								bestMoveOption = targetMovement.GetComponent<Sector>().flatMoveTotal;
 							}
@@ -261,12 +260,12 @@ public class CpuMovement : MonoBehaviour {
 			// Priority 4: if a unit has an enemy with longer range available, it should move to counter it
 			foreach (GameObject thisUnit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
 				if (thisUnit.GetComponent<Infantry>().allied != missionControl.GetComponent<MissionControl>().alliedTurn) {
-					int enemyRange = thisUnit.GetComponent<Infantry>().range;
+					int enemyUnitRange = thisUnit.GetComponent<Infantry>().range;
 					int enemyDistance = thisUnit.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance;
 					int thisRange = gameObject.GetComponent<Infantry>().range;
 					// Goes after an enemy that outranges this unit: it can reach us (range at
 					// least its distance) while we cannot reach it.
-					if (enemyRange > 1 && enemyRange >= enemyDistance && thisRange < enemyDistance) {
+					if (enemyUnitRange > 1 && enemyUnitRange >= enemyDistance && thisRange < enemyDistance) {
 						if (MoveOut(thisUnit.GetComponent<Infantry>().sector1)) {
 							missionControl.GetComponent<MissionControl>().DeductCommandPoints(gameObject);		
 							if (debugUnit) {
