@@ -369,12 +369,12 @@ public class CpuMovement : MonoBehaviour {
 		GameObject couldMove =null;
 
 		GameObject targetMovement;
-		GameObject[,] hexGrid2 = missionControl.GetComponent<MissionControl>().hexGrid;
-		int maxX2 = hexGrid2.GetLength(0);
-		int maxY2 = hexGrid2.GetLength(1);
-		for (int x=0; x < maxX2;x++) {
-			for (int y=0; y < maxY2;y++) {
-				targetMovement = hexGrid2[x,y];
+		GameObject[,] hexGrid = missionControl.GetComponent<MissionControl>().hexGrid;
+		int maxX = hexGrid.GetLength(0);
+		int maxY = hexGrid.GetLength(1);
+		for (int x=0; x < maxX;x++) {
+			for (int y=0; y < maxY;y++) {
+				targetMovement = hexGrid[x,y];
 				if (targetMovement.GetComponent<Sector>().unitMoveOption == true) {
 					if (debugUnit) {
 						Debug.Log (" Unit "+gameObject+" move option on hex "+targetMovement+" at distance of "+targetMovement.GetComponent<Sector>().flatMoveTotal);
