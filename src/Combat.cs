@@ -616,10 +616,10 @@ public class Combat : MonoBehaviour {
 				}			
 			} else {   // CPU controlled
 				Debug.Log("Checking for advance.");
-				foreach (GameObject sectorMO in missionControl.GetComponent<MissionControl>().objectiveSector) {
+				foreach (GameObject objectiveHex in missionControl.GetComponent<MissionControl>().objectiveSector) {
 					// The CPU always advances into a vacated objective. In blitz mode it advances
 					// only when the vacated hex is closer to its target than its current hex.
-					if (sectorMO == retreatFromSector) {
+					if (objectiveHex == retreatFromSector) {
 						AdvanceAttacker();
 					} else if (attackerUnit.GetComponent<Infantry>().gameObject.GetComponent<CpuMovement>().blitzMode) {
 						GameObject blitzMoveTarget = attackerUnit.GetComponent<Infantry>().gameObject.GetComponent<CpuMovement>().targetSector;				
@@ -761,15 +761,15 @@ public class Combat : MonoBehaviour {
 			
 		bool done = false;
 		int count = 0;
-		int countMe = 0;
-		GameObject adjInfantry = attackerUnit.GetComponent<Infantry>().sector1;
-		GameObject adjSector = defenderUnit.GetComponent<Infantry>().sector1;
-		GameObject[] adjHexes = adjSector.GetComponent<Sector>().GetAdjacentHex();
+		int hexIndex = 0;
+		GameObject attackerSector = attackerUnit.GetComponent<Infantry>().sector1;
+		GameObject defenderSector = defenderUnit.GetComponent<Infantry>().sector1;
+		GameObject[] adjHexes = defenderSector.GetComponent<Sector>().GetAdjacentHex();
 		foreach (GameObject hexA in adjHexes) {
-			if (hexA == adjInfantry) {
-				count = countMe;
+			if (hexA == attackerSector) {
+				count = hexIndex;
 			}
-			countMe++;
+			hexIndex++;
 		}
 		// Retreat first tries the hex opposite the attacker, at index +3 mod 6. For example, an
 		// attacker at index 1 sends the defender to 4. An attacker not found among the neighbours
@@ -817,8 +817,8 @@ public class Combat : MonoBehaviour {
 		// rejected, and so is any hex holding a unit.
 		if (sector.GetComponent<Sector>().road || sector.GetComponent<Sector>().town || sector.GetComponent<Sector>().field
 		    || sector.GetComponent<Sector>().woodland) { // acceptable sectors
-			foreach (GameObject uu in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
-				if (uu.GetComponent<Infantry>().sector1 == sector) {
+			foreach (GameObject unit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
+				if (unit.GetComponent<Infantry>().sector1 == sector) {
 					return false;  // Occupied sector
 				}
 			}
