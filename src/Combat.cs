@@ -243,7 +243,7 @@ public class Combat : MonoBehaviour {
 		if (teamA.GetComponent<Infantry>().sector1 == null) {
 			return 0;
 		}
-		float defend = 0.0f;
+		float attack = 0.0f;
 		GameObject unitType1 = teamA.GetComponent<Infantry>().unitType;
 		GameObject sector1a = teamA.GetComponent<Infantry>().sector1;
 		// Ranged units (range above 1) are scored on the target's terrain instead of their own.
@@ -252,24 +252,24 @@ public class Combat : MonoBehaviour {
 		}
 		if (sector1a != null) {
 			if (sector1a.GetComponent<Sector>().field) {
-				defend = unitType1.GetComponent<UnitDetails>().attackField;
+				attack = unitType1.GetComponent<UnitDetails>().attackField;
 			} else if (sector1a.GetComponent<Sector>().marsh) {
-				defend = unitType1.GetComponent<UnitDetails>().attackMarsh;
+				attack = unitType1.GetComponent<UnitDetails>().attackMarsh;
 			} else if (sector1a.GetComponent<Sector>().woodland) {
-				defend = unitType1.GetComponent<UnitDetails>().attackWood;
+				attack = unitType1.GetComponent<UnitDetails>().attackWood;
 			} else if (sector1a.GetComponent<Sector>().river) {
-				defend = unitType1.GetComponent<UnitDetails>().attackRiver;
+				attack = unitType1.GetComponent<UnitDetails>().attackRiver;
 			} else if (sector1a.GetComponent<Sector>().ferry) {
-				defend = unitType1.GetComponent<UnitDetails>().attackFerry;			
+				attack = unitType1.GetComponent<UnitDetails>().attackFerry;			
 			} else if (sector1a.GetComponent<Sector>().town) {
-				defend = unitType1.GetComponent<UnitDetails>().attackTown;
+				attack = unitType1.GetComponent<UnitDetails>().attackTown;
 			}
 			// A road bonus stacks on top of the base terrain bonus.
 			if (sector1a.GetComponent<Sector>().road) {
-				defend = defend + unitType1.GetComponent<UnitDetails>().attackRoad;
+				attack = attack + unitType1.GetComponent<UnitDetails>().attackRoad;
 			}
 		}		
-		return defend;
+		return attack;
 	}
 	
 	public float GetTerrainDefendModifier(GameObject teamA, GameObject teamB) {
