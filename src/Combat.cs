@@ -653,15 +653,15 @@ public class Combat : MonoBehaviour {
 		// survive the truncation.
 		_attackerScore = _attackerScore * 100.0f; 
 		_defenderScore = _defenderScore * 100.0f; 
-		float succeedEffect = 1.0f;
+		float nightDefenceMod = 1.0f;
 		// Between 20:00 and 06:00 the receiving side's score is multiplied by 1.5. This applies to
 		// counterfire as well, because the roles swap in that call.
 		if (missionControl.GetComponent<MissionControl>().timeHour >= 20 ||
 			missionControl.GetComponent<MissionControl>().timeHour <= 6) {
-			succeedEffect = 1.5f;	// Night defence bonus
+			nightDefenceMod = 1.5f;	// Night defence bonus
 		}
 		int intAttackScore = (int)_attackerScore;
-		int intDefendScore = (int)(_defenderScore * succeedEffect);
+		int intDefendScore = (int)(_defenderScore * nightDefenceMod);
 		// Random.Range with ints excludes the upper bound, so the roll runs from 1 to
 		// attack+defence and a roll at or below the attack score hits. For example, scores 3.0 and
 		// 2.0 by day give 300 and 200, and the hit chance is 300/500 = 60%. At night the 200
