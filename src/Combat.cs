@@ -606,8 +606,7 @@ public class Combat : MonoBehaviour {
 		if (combatPhase < combatTotal) {
 		} else if ((retreatCheck || defenderDestroyed) && combatDistance == 1 && (!attackerDestroyed)) {
 			if (!cpuTurn) {	// Player controlled 
-                GameObject myType = attackerUnit.GetComponent<Infantry>().unitType;
-				float moveCost = retreatFromSector.GetComponent<Sector>().GetMoveCost(myType, -1);  // Get base terrain cost
+				float moveCost = retreatFromSector.GetComponent<Sector>().GetMoveCost(attackerUnit.GetComponent<Infantry>().unitType, -1);  // Get base terrain cost
 				Debug.Log("Advance move cost is " + moveCost);
 				// A player may advance only if the vacated hex's base move cost fits within the
 				// unit's movement.
