@@ -341,8 +341,8 @@ public class SetCombat : MonoBehaviour
 		scoreSlider.minValue = 0.0f;
 		// The slider's range is the sum of both totals, so its value shows the attacker's share.
 		// Example: totals of 30 and 10 place it at 30 out of 40.
-		scoreSlider.maxValue = (float)combatControl.GetComponent<Combat> ().attackerTotal + (float)combatControl.GetComponent<Combat> ().defenderTotal;
-		scoreSlider.value = (float)combatControl.GetComponent<Combat> ().attackerTotal;
+		scoreSlider.maxValue = combatControl.GetComponent<Combat> ().attackerTotal + combatControl.GetComponent<Combat> ().defenderTotal;
+		scoreSlider.value = combatControl.GetComponent<Combat> ().attackerTotal;
 
 		// Display one or no sprites for attacker and defender
 		attackerDamage.enabled = false;
