@@ -254,9 +254,9 @@ public class SetCombat : MonoBehaviour
 		attackerUnit = _attacker;
 		defenderUnit = _defender;
 		// Reset all sector colours
-		GameObject clearTexture = missionControl.GetComponent<MissionControl> ().clearHex;
-		GameObject redTexture = missionControl.GetComponent<MissionControl> ().redHex;
-		GameObject addHex;
+		GameObject clearHex = missionControl.GetComponent<MissionControl> ().clearHex;
+		GameObject redHex = missionControl.GetComponent<MissionControl> ().redHex;
+		GameObject gridHex;
 		GameObject[,] gameGrid = missionControl.GetComponent<MissionControl> ().hexGrid;
 		int gridX;
 		int gridXLen = gameGrid.GetLength (0);
@@ -266,17 +266,17 @@ public class SetCombat : MonoBehaviour
 		// Every hex is cleared first, so only the two fighting sectors stay red.
 		for (gridX = 0; gridX < gridXLen; gridX++) {
 			for (gridZ = 0; gridZ < gridZLen; gridZ++) {
-				addHex = gameGrid [gridX, gridZ];
-				addHex.GetComponent<Renderer> ().material.mainTexture = clearTexture.GetComponent<Renderer> ().material.mainTexture;
+				gridHex = gameGrid [gridX, gridZ];
+				gridHex.GetComponent<Renderer> ().material.mainTexture = clearHex.GetComponent<Renderer> ().material.mainTexture;
 			}
 		}
 
 		if (_attacker.GetComponent<Infantry> ().sector1 != null) {
-			_attacker.GetComponent<Infantry> ().sector1.GetComponent<Renderer> ().material.mainTexture = redTexture.GetComponent<Renderer> ().material.mainTexture;
+			_attacker.GetComponent<Infantry> ().sector1.GetComponent<Renderer> ().material.mainTexture = redHex.GetComponent<Renderer> ().material.mainTexture;
 		}
 
 		if (_defender.GetComponent<Infantry> ().sector1 != null) {
-			_defender.GetComponent<Infantry> ().sector1.GetComponent<Renderer> ().material.mainTexture = redTexture.GetComponent<Renderer> ().material.mainTexture;
+			_defender.GetComponent<Infantry> ().sector1.GetComponent<Renderer> ().material.mainTexture = redHex.GetComponent<Renderer> ().material.mainTexture;
 		}
 
 		// Set the visible command bar buttons
