@@ -109,17 +109,17 @@ public class Infantry : MonoBehaviour
 	void Update()
 	{
 		// Used to display the parachute dropping effect
-		float dropZ = transform.position.y;
+		float dropY = transform.position.y;
 		
 		// Height is the drop signal: a unit placed above 1 and at most 100 falls at 20 units a
 		// second until it rests at 1. Units parked at -10000 or sitting at 1 or 2 are left alone,
 		// so raising a unit above 100 keeps it hidden without falling.
-		if (dropZ > 1 && dropZ <= 100)
+		if (dropY > 1 && dropY <= 100)
 		{
-			dropZ -= (Time.deltaTime * 20);
+			dropY -= (Time.deltaTime * 20);
 			// Clamps the fall so a long frame cannot push the unit below the board height of 1.
-			if (dropZ < 1) {dropZ = 1;}
-			transform.position = new Vector3(transform.position.x, dropZ, transform.position.z);
+			if (dropY < 1) {dropY = 1;}
+			transform.position = new Vector3(transform.position.x, dropY, transform.position.z);
 			DisplayUnitComponents();
 		}
 	}
