@@ -509,11 +509,11 @@ public class Infantry : MonoBehaviour
 		{
 			Destroy(sector1.GetComponent<Sector>().supplyPrefab.gameObject);
 			sector1.GetComponent<Sector>().supplyPrefab = null;
-			GameObject fwdHQ = null;
+			GameObject topHQ = null;
 			bool supplyDrop = false;
 			if (hq != null)
 			{
-				fwdHQ = hq.GetComponent<Infantry>().hq;
+				topHQ = hq.GetComponent<Infantry>().hq;
 			}
 			if (hq != null && hq.GetComponent<Infantry>().unitStatus == 1)
 			{
@@ -522,9 +522,9 @@ public class Infantry : MonoBehaviour
 				hq.GetComponent<Infantry>().supply = hq.GetComponent<Infantry>().supply += 5;
 				supplyDrop= true;
 			}
-			if (supplyDrop == false && fwdHQ != null && fwdHQ.GetComponent<Infantry>().unitStatus == 1)
+			if (supplyDrop == false && topHQ != null && topHQ.GetComponent<Infantry>().unitStatus == 1)
 			{
-				fwdHQ.GetComponent<Infantry>().supply = fwdHQ.GetComponent<Infantry>().supply += 5;
+				topHQ.GetComponent<Infantry>().supply = topHQ.GetComponent<Infantry>().supply += 5;
 				supplyDrop= true;
 			}
 			if (supplyDrop == false)
