@@ -134,30 +134,30 @@ public class Infantry : MonoBehaviour
 		sector2 = sector1;
 
 		// Create an instance of the health/morale indicator and move to the top of the hex
-		unitHealthIndicator = Instantiate(healthPrefab) as GameObject;
+		unitHealthIndicator = Instantiate(healthPrefab);
 		unitHealthIndicator.transform.position = healthPos;
 		
 		// Create an instance of each text label
-		unitDigInIndicator = Instantiate(digInPrefab) as GameObject;
+		unitDigInIndicator = Instantiate(digInPrefab);
 		unitDigInIndicator.transform.position = labelPos;
 		
-		unitDefendIndicator = Instantiate(defendPrefab) as GameObject;
+		unitDefendIndicator = Instantiate(defendPrefab);
 		unitDefendIndicator.transform.position = labelPos;
 		
-		unitRestIndicator = Instantiate(restPrefab) as GameObject;
+		unitRestIndicator = Instantiate(restPrefab);
 		unitRestIndicator.transform.position = labelPos;
 
 		supplyTagPrefab = missionControl.GetComponent<MissionControl>().supplyTag;
 		movementTagPrefab = missionControl.GetComponent<MissionControl>().movementTag;
 		eliteTagPrefab = missionControl.GetComponent<MissionControl>().eliteTag;
 
-		unitSupplyTag = Instantiate(supplyTagPrefab) as GameObject;
+		unitSupplyTag = Instantiate(supplyTagPrefab);
 		unitSupplyTag.transform.position = labelPos;
 
-		unitMovementTag = Instantiate(movementTagPrefab) as GameObject;
+		unitMovementTag = Instantiate(movementTagPrefab);
 		unitMovementTag.transform.position = labelPos;
 
-		unitEliteTag = Instantiate(eliteTagPrefab) as GameObject;
+		unitEliteTag = Instantiate(eliteTagPrefab);
 		unitEliteTag.transform.position = labelPos;
 		
 		if (hq == null)
@@ -677,13 +677,13 @@ public class Infantry : MonoBehaviour
 				{
 
 					// Move the cursor to the unit
-					GameObject newSubordSelector = Instantiate(missionControl.GetComponent<MissionControl>().subordPrefab) as GameObject;
+					GameObject newSubordSelector = Instantiate(missionControl.GetComponent<MissionControl>().subordPrefab);
 					newSubordSelector.transform.position = new Vector3(unit.transform.position.x, 1, unit.transform.position.z);
 				}
 				if (unit.GetComponent<Infantry>().hq == hq && hq != null)
 				{
 					// Move the cursor to the unit
-					GameObject newPeerSelector = Instantiate(missionControl.GetComponent<MissionControl>().peerSelector) as GameObject;
+					GameObject newPeerSelector = Instantiate(missionControl.GetComponent<MissionControl>().peerSelector);
 					newPeerSelector.transform.position = new Vector3(unit.transform.position.x, 1, unit.transform.position.z);
 				}
 			}
