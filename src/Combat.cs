@@ -243,7 +243,7 @@ public class Combat : MonoBehaviour {
 		if (teamA.GetComponent<Infantry>().sector1 == null) {
 			return 0;
 		}
-		float defend = 0.0f;
+		float attack = 0.0f;
 		GameObject unitType1 = teamA.GetComponent<Infantry>().unitType;
 		GameObject sector1a = teamA.GetComponent<Infantry>().sector1;
 		// Ranged units (range above 1) are scored on the target's terrain instead of their own.
@@ -252,24 +252,24 @@ public class Combat : MonoBehaviour {
 		}
 		if (sector1a != null) {
 			if (sector1a.GetComponent<Sector>().field) {
-				defend = unitType1.GetComponent<UnitDetails>().attackField;
+				attack = unitType1.GetComponent<UnitDetails>().attackField;
 			} else if (sector1a.GetComponent<Sector>().marsh) {
-				defend = unitType1.GetComponent<UnitDetails>().attackMarsh;
+				attack = unitType1.GetComponent<UnitDetails>().attackMarsh;
 			} else if (sector1a.GetComponent<Sector>().woodland) {
-				defend = unitType1.GetComponent<UnitDetails>().attackWood;
+				attack = unitType1.GetComponent<UnitDetails>().attackWood;
 			} else if (sector1a.GetComponent<Sector>().river) {
-				defend = unitType1.GetComponent<UnitDetails>().attackRiver;
+				attack = unitType1.GetComponent<UnitDetails>().attackRiver;
 			} else if (sector1a.GetComponent<Sector>().ferry) {
-				defend = unitType1.GetComponent<UnitDetails>().attackFerry;			
+				attack = unitType1.GetComponent<UnitDetails>().attackFerry;			
 			} else if (sector1a.GetComponent<Sector>().town) {
-				defend = unitType1.GetComponent<UnitDetails>().attackTown;
+				attack = unitType1.GetComponent<UnitDetails>().attackTown;
 			}
 			// A road bonus stacks on top of the base terrain bonus.
 			if (sector1a.GetComponent<Sector>().road) {
-				defend = defend + unitType1.GetComponent<UnitDetails>().attackRoad;
+				attack = attack + unitType1.GetComponent<UnitDetails>().attackRoad;
 			}
 		}		
-		return defend;
+		return attack;
 	}
 	
 	public float GetTerrainDefendModifier(GameObject teamA, GameObject teamB) {
@@ -606,8 +606,7 @@ public class Combat : MonoBehaviour {
 		if (combatPhase < combatTotal) {
 		} else if ((retreatCheck || defenderDestroyed) && combatDistance == 1 && (!attackerDestroyed)) {
 			if (!cpuTurn) {	// Player controlled 
-                GameObject myType = attackerUnit.GetComponent<Infantry>().unitType;
-				float moveCost = retreatFromSector.GetComponent<Sector>().GetMoveCost(myType, -1);  // Get base terrain cost
+				float moveCost = retreatFromSector.GetComponent<Sector>().GetMoveCost(attackerUnit.GetComponent<Infantry>().unitType, -1);  // Get base terrain cost
 				Debug.Log("Advance move cost is " + moveCost);
 				// A player may advance only if the vacated hex's base move cost fits within the
 				// unit's movement.
@@ -616,10 +615,10 @@ public class Combat : MonoBehaviour {
 				}			
 			} else {   // CPU controlled
 				Debug.Log("Checking for advance.");
-				foreach (GameObject sectorMO in missionControl.GetComponent<MissionControl>().objectiveSector) {
+				foreach (GameObject objectiveHex in missionControl.GetComponent<MissionControl>().objectiveSector) {
 					// The CPU always advances into a vacated objective. In blitz mode it advances
 					// only when the vacated hex is closer to its target than its current hex.
-					if (sectorMO == retreatFromSector) {
+					if (objectiveHex == retreatFromSector) {
 						AdvanceAttacker();
 					} else if (attackerUnit.GetComponent<Infantry>().gameObject.GetComponent<CpuMovement>().blitzMode) {
 						GameObject blitzMoveTarget = attackerUnit.GetComponent<Infantry>().gameObject.GetComponent<CpuMovement>().targetSector;				
@@ -653,15 +652,15 @@ public class Combat : MonoBehaviour {
 		// survive the truncation.
 		_attackerScore = _attackerScore * 100.0f; 
 		_defenderScore = _defenderScore * 100.0f; 
-		float succeedEffect = 1.0f;
+		float nightDefenceMod = 1.0f;
 		// Between 20:00 and 06:00 the receiving side's score is multiplied by 1.5. This applies to
 		// counterfire as well, because the roles swap in that call.
 		if (missionControl.GetComponent<MissionControl>().timeHour >= 20 ||
 			missionControl.GetComponent<MissionControl>().timeHour <= 6) {
-			succeedEffect = 1.5f;	// Night defence bonus
+			nightDefenceMod = 1.5f;	// Night defence bonus
 		}
 		int intAttackScore = (int)_attackerScore;
-		int intDefendScore = (int)(_defenderScore * succeedEffect);
+		int intDefendScore = (int)(_defenderScore * nightDefenceMod);
 		// Random.Range with ints excludes the upper bound, so the roll runs from 1 to
 		// attack+defence and a roll at or below the attack score hits. For example, scores 3.0 and
 		// 2.0 by day give 300 and 200, and the hit chance is 300/500 = 60%. At night the 200
@@ -761,15 +760,15 @@ public class Combat : MonoBehaviour {
 			
 		bool done = false;
 		int count = 0;
-		int countMe = 0;
-		GameObject adjInfantry = attackerUnit.GetComponent<Infantry>().sector1;
-		GameObject adjSector = defenderUnit.GetComponent<Infantry>().sector1;
-		GameObject[] adjHexes = adjSector.GetComponent<Sector>().GetAdjacentHex();
+		int hexIndex = 0;
+		GameObject attackerSector = attackerUnit.GetComponent<Infantry>().sector1;
+		GameObject defenderSector = defenderUnit.GetComponent<Infantry>().sector1;
+		GameObject[] adjHexes = defenderSector.GetComponent<Sector>().GetAdjacentHex();
 		foreach (GameObject hexA in adjHexes) {
-			if (hexA == adjInfantry) {
-				count = countMe;
+			if (hexA == attackerSector) {
+				count = hexIndex;
 			}
-			countMe++;
+			hexIndex++;
 		}
 		// Retreat first tries the hex opposite the attacker, at index +3 mod 6. For example, an
 		// attacker at index 1 sends the defender to 4. An attacker not found among the neighbours
@@ -817,8 +816,8 @@ public class Combat : MonoBehaviour {
 		// rejected, and so is any hex holding a unit.
 		if (sector.GetComponent<Sector>().road || sector.GetComponent<Sector>().town || sector.GetComponent<Sector>().field
 		    || sector.GetComponent<Sector>().woodland) { // acceptable sectors
-			foreach (GameObject uu in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
-				if (uu.GetComponent<Infantry>().sector1 == sector) {
+			foreach (GameObject unit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
+				if (unit.GetComponent<Infantry>().sector1 == sector) {
 					return false;  // Occupied sector
 				}
 			}

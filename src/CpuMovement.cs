@@ -12,8 +12,8 @@ public class CpuMovement : MonoBehaviour {
 	public GameObject regroupSector;
 	public int xTargetObjective;
 	public GameObject xTargetSector;
-	int yTargetObjective;
-	GameObject yTargetSector;
+	int baseTargetObjective;
+	GameObject baseTargetSector;
 	public GameObject waypoint1;
 	public bool waypointReached;
 	public bool waypointPriority;
@@ -49,8 +49,8 @@ public class CpuMovement : MonoBehaviour {
 			thisBatHQ = null;
 		}
 		// Keeps the configured targets so SetTargetSector can restore them outside scenario 3.
-		yTargetSector = targetSector;
-		yTargetObjective = targetObjective;
+		baseTargetSector = targetSector;
+		baseTargetObjective = targetObjective;
 	}
 	
 	public void SetTargetSector() {
@@ -65,8 +65,8 @@ public class CpuMovement : MonoBehaviour {
 			}
 		}
 		else {
-			targetObjective = yTargetObjective;
-			targetSector = yTargetSector;			
+			targetObjective = baseTargetObjective;
+			targetSector = baseTargetSector;			
 		}
 		thisBatHQ = gameObject.GetComponent<Infantry>().hq;
 		thisDivHQ = null;
@@ -227,18 +227,17 @@ public class CpuMovement : MonoBehaviour {
 					for (int y=0; y < maxY2;y++) {
 						targetMovement = hexGrid2[x,y];
 						if (targetMovement.GetComponent<Sector>().flatMoveTotal < bestMoveOption) {
-							// This local hides the enemyAdjacent field within the loop.
-							bool enemyAdjacent = false;
+							bool nextToEnemy = false;
 							foreach (GameObject targetAdj in targetMovement.GetComponent<Sector>().GetAdjacentHex()) {
 								foreach (GameObject thisUnit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
 									if (thisUnit.GetComponent<Infantry>().allied != missionControl.GetComponent<MissionControl>().alliedTurn) { 
 										if (thisUnit.GetComponent<Infantry>().sector1 == targetAdj) {
-											enemyAdjacent = true;
+											nextToEnemy = true;
 										}
 									}
 								}
 							}
-							if (!enemyAdjacent) {
+							if (!nextToEnemy) {
 								couldMove = targetMovement;
 								bestMoveOption = targetMovement.GetComponent<Sector>().flatMoveTotal;
 							}
@@ -261,12 +260,12 @@ public class CpuMovement : MonoBehaviour {
 			// Priority 4: if a unit has an enemy with longer range available, it should move to counter it
 			foreach (GameObject thisUnit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
 				if (thisUnit.GetComponent<Infantry>().allied != missionControl.GetComponent<MissionControl>().alliedTurn) {
-					int enemyRange = thisUnit.GetComponent<Infantry>().range;
+					int enemyUnitRange = thisUnit.GetComponent<Infantry>().range;
 					int enemyDistance = thisUnit.GetComponent<Infantry>().sector1.GetComponent<Sector>().distance;
 					int thisRange = gameObject.GetComponent<Infantry>().range;
 					// Goes after an enemy that outranges this unit: it can reach us (range at
 					// least its distance) while we cannot reach it.
-					if (enemyRange > 1 && enemyRange >= enemyDistance && thisRange < enemyDistance) {
+					if (enemyUnitRange > 1 && enemyUnitRange >= enemyDistance && thisRange < enemyDistance) {
 						if (MoveOut(thisUnit.GetComponent<Infantry>().sector1)) {
 							missionControl.GetComponent<MissionControl>().DeductCommandPoints(gameObject);		
 							if (debugUnit) {
@@ -370,12 +369,12 @@ public class CpuMovement : MonoBehaviour {
 		GameObject couldMove =null;
 
 		GameObject targetMovement;
-		GameObject[,] hexGrid2 = missionControl.GetComponent<MissionControl>().hexGrid;
-		int maxX2 = hexGrid2.GetLength(0);
-		int maxY2 = hexGrid2.GetLength(1);
-		for (int x=0; x < maxX2;x++) {
-			for (int y=0; y < maxY2;y++) {
-				targetMovement = hexGrid2[x,y];
+		GameObject[,] hexGrid = missionControl.GetComponent<MissionControl>().hexGrid;
+		int maxX = hexGrid.GetLength(0);
+		int maxY = hexGrid.GetLength(1);
+		for (int x=0; x < maxX;x++) {
+			for (int y=0; y < maxY;y++) {
+				targetMovement = hexGrid[x,y];
 				if (targetMovement.GetComponent<Sector>().unitMoveOption == true) {
 					if (debugUnit) {
 						Debug.Log (" Unit "+gameObject+" move option on hex "+targetMovement+" at distance of "+targetMovement.GetComponent<Sector>().flatMoveTotal);

@@ -109,17 +109,17 @@ public class Infantry : MonoBehaviour
 	void Update()
 	{
 		// Used to display the parachute dropping effect
-		float dropZ = transform.position.y;
+		float dropY = transform.position.y;
 		
 		// Height is the drop signal: a unit placed above 1 and at most 100 falls at 20 units a
 		// second until it rests at 1. Units parked at -10000 or sitting at 1 or 2 are left alone,
 		// so raising a unit above 100 keeps it hidden without falling.
-		if (dropZ > 1 && dropZ <= 100)
+		if (dropY > 1 && dropY <= 100)
 		{
-			dropZ -= (Time.deltaTime * 20);
+			dropY -= (Time.deltaTime * 20);
 			// Clamps the fall so a long frame cannot push the unit below the board height of 1.
-			if (dropZ < 1) {dropZ = 1;}
-			transform.position = new Vector3(transform.position.x, dropZ, transform.position.z);
+			if (dropY < 1) {dropY = 1;}
+			transform.position = new Vector3(transform.position.x, dropY, transform.position.z);
 			DisplayUnitComponents();
 		}
 	}
@@ -134,30 +134,30 @@ public class Infantry : MonoBehaviour
 		sector2 = sector1;
 
 		// Create an instance of the health/morale indicator and move to the top of the hex
-		unitHealthIndicator = Instantiate(healthPrefab) as GameObject;
+		unitHealthIndicator = Instantiate(healthPrefab);
 		unitHealthIndicator.transform.position = healthPos;
 		
 		// Create an instance of each text label
-		unitDigInIndicator = Instantiate(digInPrefab) as GameObject;
+		unitDigInIndicator = Instantiate(digInPrefab);
 		unitDigInIndicator.transform.position = labelPos;
 		
-		unitDefendIndicator = Instantiate(defendPrefab) as GameObject;
+		unitDefendIndicator = Instantiate(defendPrefab);
 		unitDefendIndicator.transform.position = labelPos;
 		
-		unitRestIndicator = Instantiate(restPrefab) as GameObject;
+		unitRestIndicator = Instantiate(restPrefab);
 		unitRestIndicator.transform.position = labelPos;
 
 		supplyTagPrefab = missionControl.GetComponent<MissionControl>().supplyTag;
 		movementTagPrefab = missionControl.GetComponent<MissionControl>().movementTag;
 		eliteTagPrefab = missionControl.GetComponent<MissionControl>().eliteTag;
 
-		unitSupplyTag = Instantiate(supplyTagPrefab) as GameObject;
+		unitSupplyTag = Instantiate(supplyTagPrefab);
 		unitSupplyTag.transform.position = labelPos;
 
-		unitMovementTag = Instantiate(movementTagPrefab) as GameObject;
+		unitMovementTag = Instantiate(movementTagPrefab);
 		unitMovementTag.transform.position = labelPos;
 
-		unitEliteTag = Instantiate(eliteTagPrefab) as GameObject;
+		unitEliteTag = Instantiate(eliteTagPrefab);
 		unitEliteTag.transform.position = labelPos;
 		
 		if (hq == null)
@@ -509,11 +509,11 @@ public class Infantry : MonoBehaviour
 		{
 			Destroy(sector1.GetComponent<Sector>().supplyPrefab.gameObject);
 			sector1.GetComponent<Sector>().supplyPrefab = null;
-			GameObject fwdHQ = null;
+			GameObject topHQ = null;
 			bool supplyDrop = false;
 			if (hq != null)
 			{
-				fwdHQ = hq.GetComponent<Infantry>().hq;
+				topHQ = hq.GetComponent<Infantry>().hq;
 			}
 			if (hq != null && hq.GetComponent<Infantry>().unitStatus == 1)
 			{
@@ -522,9 +522,9 @@ public class Infantry : MonoBehaviour
 				hq.GetComponent<Infantry>().supply = hq.GetComponent<Infantry>().supply += 5;
 				supplyDrop= true;
 			}
-			if (supplyDrop == false && fwdHQ != null && fwdHQ.GetComponent<Infantry>().unitStatus == 1)
+			if (supplyDrop == false && topHQ != null && topHQ.GetComponent<Infantry>().unitStatus == 1)
 			{
-				fwdHQ.GetComponent<Infantry>().supply = fwdHQ.GetComponent<Infantry>().supply += 5;
+				topHQ.GetComponent<Infantry>().supply = topHQ.GetComponent<Infantry>().supply += 5;
 				supplyDrop= true;
 			}
 			if (supplyDrop == false)
@@ -677,13 +677,13 @@ public class Infantry : MonoBehaviour
 				{
 
 					// Move the cursor to the unit
-					GameObject newSubordSelector = Instantiate(missionControl.GetComponent<MissionControl>().subordPrefab) as GameObject;
+					GameObject newSubordSelector = Instantiate(missionControl.GetComponent<MissionControl>().subordPrefab);
 					newSubordSelector.transform.position = new Vector3(unit.transform.position.x, 1, unit.transform.position.z);
 				}
 				if (unit.GetComponent<Infantry>().hq == hq && hq != null)
 				{
 					// Move the cursor to the unit
-					GameObject newPeerSelector = Instantiate(missionControl.GetComponent<MissionControl>().peerSelector) as GameObject;
+					GameObject newPeerSelector = Instantiate(missionControl.GetComponent<MissionControl>().peerSelector);
 					newPeerSelector.transform.position = new Vector3(unit.transform.position.x, 1, unit.transform.position.z);
 				}
 			}
