@@ -161,7 +161,7 @@ public class Settings : MonoBehaviour
 			saveLine = saveLine + "*" + unitLine;
 		}
 
-		string supplyLine = string.Empty;
+		string smokeLine = string.Empty;
 
 		GameObject thisTile;
 		GameObject[,] hexGridDraw = missionControl.GetComponent<MissionControl>().hexGrid ;
@@ -178,8 +178,8 @@ public class Settings : MonoBehaviour
 				// their current smoke.
 				if (thisTile.GetComponent<Sector>().smokeDuration>0)
 				{
-					supplyLine = "*SS,"+ thisTile.GetComponent<Sector>().sectorX.ToString() + "," + thisTile.GetComponent<Sector>().sectorY.ToString() + "," + thisTile.GetComponent<Sector>().smokeDuration.ToString();
-					saveLine += supplyLine;
+					smokeLine = "*SS,"+ thisTile.GetComponent<Sector>().sectorX.ToString() + "," + thisTile.GetComponent<Sector>().sectorY.ToString() + "," + thisTile.GetComponent<Sector>().smokeDuration.ToString();
+					saveLine += smokeLine;
 				}
 			}
 		}
