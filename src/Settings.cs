@@ -40,7 +40,7 @@ public class Settings : MonoBehaviour
 	public GameObject saveGameFlash;
 	public ServerStatus server;
 
-	private string[] loadLine;
+	private string[] loadRecords;
 	private string fullLine;
 	private bool debugMode;
 
@@ -264,9 +264,9 @@ public class Settings : MonoBehaviour
 	/// </summary>
 	public void parseLine(string _loadLine)
 	{
-		this.loadLine = _loadLine.Split('*');
+		this.loadRecords = _loadLine.Split('*');
 		
-		foreach (string s in this.loadLine) 
+		foreach (string s in this.loadRecords) 
 		{
 			string[] loadLine = s.Split(',');
 			if (loadLine[0] == "Unit")
