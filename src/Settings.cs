@@ -211,10 +211,10 @@ public class Settings : MonoBehaviour
 		for (int tileCount = 0; tileCount < missionControl.GetComponent<MissionControl>().objectiveSector.Length; tileCount++) 
 		{
 			//Check if control has flipped
-			string objSector = "False";
+			string alliedOwned = "False";
 			if (missionControl.GetComponent<MissionControl>().objectiveSector[tileCount].GetComponent<Sector>().alliedOwned==true)
-			{objSector = "True";}
-			objectiveLine = "*Objective," +tileCount.ToString() + "," +objSector;					
+			{alliedOwned = "True";}
+			objectiveLine = "*Objective," +tileCount.ToString() + "," +alliedOwned;					
 			saveLine = saveLine + objectiveLine;
 		}
 		
@@ -275,7 +275,7 @@ public class Settings : MonoBehaviour
 				bool dugin = false;
 				bool def = false;
 				bool rest = false;
-				bool move = false;
+				bool waypointReached = false;
 				bool done = false;
 				// -1 means no movement value was given, so a saved movement_left of exactly -1 is
 				// not restored.
@@ -290,7 +290,7 @@ public class Settings : MonoBehaviour
 				if (loadLine[4]=="True"){dropped=true;}
 				int sectorX = int.Parse(loadLine[6]);
 				int sectorY = int.Parse(loadLine[7]);
-				if (loadLine[8]=="True"){move=true;}
+				if (loadLine[8]=="True"){waypointReached=true;}
 				int unitstatus =  int.Parse(loadLine[14]);
 				int unitrecover = int.Parse(loadLine[15]);
 				int turnsupply = int.Parse(loadLine[16]);
@@ -326,7 +326,7 @@ public class Settings : MonoBehaviour
 						thisUnit.GetComponent<Infantry>().unitStatus =unitstatus;
 						thisUnit.GetComponent<Infantry>().turnSupply = turnsupply;
 						thisUnit.GetComponent<Infantry>().unitRecover =unitrecover;
-						thisUnit.GetComponent<CpuMovement>().waypointReached = move;
+						thisUnit.GetComponent<CpuMovement>().waypointReached = waypointReached;
 						thisUnit.GetComponent<Infantry>().combatComplete = done;
 						if (leftMove !=-1)
 						{thisUnit.GetComponent<Infantry>().movement_left = leftMove;}
@@ -376,12 +376,12 @@ public class Settings : MonoBehaviour
 			}
 			if (loadLine[0] == "Objective")
 			{
-				bool selection =false;
-				if (loadLine[2]=="True"){selection=true;}
+				bool alliedOwned =false;
+				if (loadLine[2]=="True"){alliedOwned=true;}
 				
 				int loadSectorNo= int.Parse(loadLine[1]);
 				// loadSectorNo must be a valid index into objectiveSector.
-				missionControl.GetComponent<MissionControl>().objectiveSector[loadSectorNo].GetComponent<Sector>().alliedOwned = selection;
+				missionControl.GetComponent<MissionControl>().objectiveSector[loadSectorNo].GetComponent<Sector>().alliedOwned = alliedOwned;
 			}
 			if (loadLine[0] == "SS")
 			{
