@@ -556,8 +556,7 @@ public class Settings : MonoBehaviour
 	{
 		if(!PlayerPrefs.HasKey(_filename)){Debug.Log ("File " + _filename + " does not exist."); fullLine = string.Empty; return;}
 
-		string newLine = PlayerPrefs.GetString(_filename);
-		fullLine = newLine;
+		fullLine = PlayerPrefs.GetString(_filename);
 	}
 
 }
