@@ -161,9 +161,7 @@ public class GameSettings : MonoBehaviour {
     /// </summary>
     bool CheckUsername()
     {
-        bool check = true;
-
-        return check;
+        return true;
     }
 
     /// <summary>
@@ -210,7 +208,7 @@ public class GameSettings : MonoBehaviour {
     {
         foreach (GameObject unit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().everyUnit)
         {
-            unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().unitPicture.texture as Texture;
+            unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().unitPicture.texture;
         }
 
         GameObject[] supplyButton;
@@ -307,8 +305,7 @@ public class GameSettings : MonoBehaviour {
             return;
         }
 
-        string gameLine = PlayerPrefs.GetString("settings");
-        settingLine = gameLine;
+        settingLine = PlayerPrefs.GetString("settings");
         userSetting = settingLine.Split('|');
         // Any other field count leaves all settings unchanged. Numeric fields that fail to parse
         // throw part way through, leaving earlier fields already applied.
