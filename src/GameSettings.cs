@@ -190,13 +190,13 @@ public class GameSettings : MonoBehaviour {
         {
             unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().origTexture;
         }
-        GameObject[] supplyButton;
+        GameObject[] supplies;
         // Supply objects are found by tag on each call, so only those active in the scene are
         // changed.
-        supplyButton = GameObject.FindGameObjectsWithTag("Supply");
-        foreach (GameObject sButton in supplyButton)
+        supplies = GameObject.FindGameObjectsWithTag("Supply");
+        foreach (GameObject supply in supplies)
         {
-            sButton.GetComponent<Renderer>().material.mainTexture = sButton.GetComponent<Supply>().origTexture;
+            supply.GetComponent<Renderer>().material.mainTexture = supply.GetComponent<Supply>().origTexture;
         }
     }
 
@@ -211,11 +211,11 @@ public class GameSettings : MonoBehaviour {
             unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().unitPicture.texture;
         }
 
-        GameObject[] supplyButton;
-        supplyButton = GameObject.FindGameObjectsWithTag("Supply");
-        foreach (GameObject sButton in supplyButton)
+        GameObject[] supplies;
+        supplies = GameObject.FindGameObjectsWithTag("Supply");
+        foreach (GameObject supply in supplies)
         {
-            sButton.GetComponent<Renderer>().material.mainTexture = sButton.GetComponent<Supply>().imageTexture;
+            supply.GetComponent<Renderer>().material.mainTexture = supply.GetComponent<Supply>().imageTexture;
         }
     }
 
