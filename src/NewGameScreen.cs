@@ -313,14 +313,14 @@ public class NewGameScreen : MonoBehaviour
 	public void UpdateScenarioText ()
 	{
 		scenarioNo = missionControl.GetComponent <MissionControl>().scenarioNo;
-		// Despite its name, true selects the Allied briefing and false the Axis one.
-		bool axisHelpFlag = missionControl.GetComponent <MissionControl>().alliedTurn;
+		// True selects the Allied briefing and false the Axis one.
+		bool alliedBriefing = missionControl.GetComponent <MissionControl>().alliedTurn;
 		switch (scenarioNo)
 		{
 			
 		case 0:
 			scenarioTitle.text = ("Grave, September 17th 1944 (5 turns)");
-			if (axisHelpFlag)
+			if (alliedBriefing)
 			{
 				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped east of the Dutch town of Grave. Their mission is to capture the bridge in the town by midnight, ensuring that it's clear for the expected arrival of XXX Corps. Allies need 400 points at 0400 hours on 18/09.");
 			}
@@ -336,7 +336,7 @@ public class NewGameScreen : MonoBehaviour
 			
 		case 1:
 			scenarioTitle.text = ("Nijmegen, September 17th-20th 1944 (27 turns)");
-			if (axisHelpFlag)
+			if (alliedBriefing)
 			{
 				
 				scenarioInfo.text = ("Units from the 82nd Airborne Division have been dropped to the southeast of Nijmegen. Their mission is to capture and hold the bridge in the town by 1200 hours on September 20th, in advance of the arrival of XXX Corps. Allies need 1000 points at 1200 hours on 20/09.");
@@ -352,7 +352,7 @@ public class NewGameScreen : MonoBehaviour
 			
 		case 2:
 			scenarioTitle.text = ("Arnhem, September 17th-22nd 1944 (45 turns)");
-			if (axisHelpFlag)
+			if (alliedBriefing)
 			{
 				scenarioInfo.text = ("1st Airborne Division has been dropped to the west of the Dutch town of Arnhem. Their initial goal is to take the bridge in the town. Then it needs to be held until midday on September 22nd. Allies need 4000 points at 1200 hours on 22/09.");
 			}
@@ -368,7 +368,7 @@ public class NewGameScreen : MonoBehaviour
 			
 		case 3:
 			scenarioTitle.text = ("Operation Market Garden, September 17th-24th 1944 (63 turns)");
-			if (axisHelpFlag)
+			if (alliedBriefing)
 			{
 				scenarioInfo.text = ("1st Airborne Division has been dropped to the west of Arnhem. 82nd Airborne Division has been dropped south and East of Nijmegen and Grave. Capture the bridges and drive XXX Corps up into Arnhem by midday on September 22nd. Allies need 5500 points at 1200 hours on 24/09.");
 			}
