@@ -103,7 +103,7 @@ public class NewGame : MonoBehaviour {
 
 		// Only scenario 3 supports 3 or 4 players, so other scenarios cap the count at 2 and reset
 		// the buttons.
-		if (scenarioNo<3 && noPlayers>2) {
+		if (scenarioNo<(int)Defines.Scenario.MarketGarden && noPlayers>2) {
 			//only operation market garden allows more than two players, so uncolour the player 3 and 4 button and revert to two
 			player3Button.GetComponent<GUITexture>().texture = player3Off;
 			player4Button.GetComponent<GUITexture>().texture = player4Off;
@@ -111,7 +111,7 @@ public class NewGame : MonoBehaviour {
 			noPlayers = 2;
 		}
 
-		if (scenarioNo==3) {
+		if (scenarioNo==(int)Defines.Scenario.MarketGarden) {
 			player3Button.GetComponent<GUITexture>().enabled = true;
 			player4Button.GetComponent<GUITexture>().enabled = true;
 		}
