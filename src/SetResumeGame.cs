@@ -85,8 +85,8 @@ public class SetResumeGame : MonoBehaviour
 	
 	private void GetFileDetails(string _filename, int _fileindex)
 	{
-		string[] tempArray;
-		string[] tempTextArray;
+		string[] headerFields;
+		string[] summaryParts;
 		string inputStr = string.Empty;
 
 		inputStr = ReadiPhoneFile(_filename);
@@ -95,11 +95,11 @@ public class SetResumeGame : MonoBehaviour
 		// split on '-' into at least three parts, otherwise an index exception is thrown.
 		if(inputStr != string.Empty)
 		{
-			tempArray = inputStr.Split(',');
-			tempTextArray = tempArray[1].Split('-');
-			loadGameText[_fileindex - 1].text = tempTextArray[0] + "(" + tempTextArray[1].Trim() + ") - ";
-			loadGameText[_fileindex - 1].text = loadGameText[_fileindex - 1].text + tempArray[2] + " - ";
-			loadGameText[_fileindex - 1].text = loadGameText[_fileindex - 1].text + tempTextArray[2].Trim();
+			headerFields = inputStr.Split(',');
+			summaryParts = headerFields[1].Split('-');
+			loadGameText[_fileindex - 1].text = summaryParts[0] + "(" + summaryParts[1].Trim() + ") - ";
+			loadGameText[_fileindex - 1].text = loadGameText[_fileindex - 1].text + headerFields[2] + " - ";
+			loadGameText[_fileindex - 1].text = loadGameText[_fileindex - 1].text + summaryParts[2].Trim();
 			
 			restoreFound = true;
 			pickGame[_fileindex - 1].interactable = true;
