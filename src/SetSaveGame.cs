@@ -93,19 +93,19 @@ public class SetSaveGame : MonoBehaviour
 	
 	private void GetFileDetails(string _filename, int _fileindex)
 	{
-		string[] tempArray;
-		string[] tempTextArray;
+		string[] headerFields;
+		string[] summaryParts;
 		string inputStr = string.Empty;
 
 		inputStr = ReadiPhoneFile(_filename);
 		
 		if(inputStr != string.Empty)
 		{
-			tempArray = inputStr.Split(',');
-			tempTextArray = tempArray[1].Split('-');
-			saveGameText[_fileindex - 1].text = tempTextArray[0] + "(" + tempTextArray[1].Trim() + ") - ";
-			saveGameText[_fileindex - 1].text = saveGameText[_fileindex - 1].text + tempArray[2] + " - ";
-			saveGameText[_fileindex - 1].text = saveGameText[_fileindex - 1].text + tempTextArray[2].Trim();
+			headerFields = inputStr.Split(',');
+			summaryParts = headerFields[1].Split('-');
+			saveGameText[_fileindex - 1].text = summaryParts[0] + "(" + summaryParts[1].Trim() + ") - ";
+			saveGameText[_fileindex - 1].text = saveGameText[_fileindex - 1].text + headerFields[2] + " - ";
+			saveGameText[_fileindex - 1].text = saveGameText[_fileindex - 1].text + summaryParts[2].Trim();
 		}
 	}
 
