@@ -68,7 +68,7 @@ public class GameStats : MonoBehaviour {
     /// </summary>
     public string BuildSaveStats()
     {
-        string saveStats = "Stats,"  
+        return "Stats,"  
             + alliedDamageDone.ToString() + "," 
             + axisDamageDone.ToString() + "," 
             + alliedUnitsDestroyed.ToString() + "," 
@@ -89,7 +89,6 @@ public class GameStats : MonoBehaviour {
             + axisHexMoves.ToString() + ","  
             + alliedLuck.ToString() + "," 
             + axisLuck.ToString();
-        return saveStats;
     }
 
     /// <summary>
