@@ -161,9 +161,7 @@ public class GameSettings : MonoBehaviour {
     /// </summary>
     bool CheckUsername()
     {
-        bool check = true;
-
-        return check;
+        return true;
     }
 
     /// <summary>
@@ -192,13 +190,13 @@ public class GameSettings : MonoBehaviour {
         {
             unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().origTexture;
         }
-        GameObject[] supplyButton;
+        GameObject[] supplies;
         // Supply objects are found by tag on each call, so only those active in the scene are
         // changed.
-        supplyButton = GameObject.FindGameObjectsWithTag("Supply");
-        foreach (GameObject sButton in supplyButton)
+        supplies = GameObject.FindGameObjectsWithTag("Supply");
+        foreach (GameObject supply in supplies)
         {
-            sButton.GetComponent<Renderer>().material.mainTexture = sButton.GetComponent<Supply>().origTexture;
+            supply.GetComponent<Renderer>().material.mainTexture = supply.GetComponent<Supply>().origTexture;
         }
     }
 
@@ -210,14 +208,14 @@ public class GameSettings : MonoBehaviour {
     {
         foreach (GameObject unit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().everyUnit)
         {
-            unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().unitPicture.texture as Texture;
+            unit.GetComponent<Renderer>().material.mainTexture = unit.GetComponent<Infantry>().unitPicture.texture;
         }
 
-        GameObject[] supplyButton;
-        supplyButton = GameObject.FindGameObjectsWithTag("Supply");
-        foreach (GameObject sButton in supplyButton)
+        GameObject[] supplies;
+        supplies = GameObject.FindGameObjectsWithTag("Supply");
+        foreach (GameObject supply in supplies)
         {
-            sButton.GetComponent<Renderer>().material.mainTexture = sButton.GetComponent<Supply>().imageTexture;
+            supply.GetComponent<Renderer>().material.mainTexture = supply.GetComponent<Supply>().imageTexture;
         }
     }
 
@@ -307,8 +305,7 @@ public class GameSettings : MonoBehaviour {
             return;
         }
 
-        string gameLine = PlayerPrefs.GetString("settings");
-        settingLine = gameLine;
+        settingLine = PlayerPrefs.GetString("settings");
         userSetting = settingLine.Split('|');
         // Any other field count leaves all settings unchanged. Numeric fields that fail to parse
         // throw part way through, leaving earlier fields already applied.
