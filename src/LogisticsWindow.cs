@@ -309,7 +309,7 @@ public class LogisticsWindow : MonoBehaviour {
 			if(supplyUnit.GetComponent<Infantry>().supply < 0) {									// Set supplies to zero if somehow a unit is allowed to drop below 0
 				supplyUnit.GetComponent<Infantry>().supply = 0;
 			}
-			unitsDone++;													// Increment the amount of supplies sucessfully distributed
+			unitsDone++;													// Increment the number of units processed
 			setSplash.GetComponent<SetSplash>().splashSlider.value = unitsDone;	// Display the progress bar
 			yield return new WaitForSeconds(0.01f);
         }
