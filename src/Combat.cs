@@ -423,7 +423,6 @@ public class Combat : MonoBehaviour {
 		float attackerPercentage = attackerTotal * total;
 		float xPos = successChance.pixelInset.x;
 		float yPos = successChance.pixelInset.y;
-		float x = 1.0f;
 	}
 	
 	public void ResolveCombat(int _type) {  // Type - 0 = Attack as is, 1 = Overrun

@@ -517,19 +517,17 @@ public class Infantry : MonoBehaviour
 			}
 			if (hq != null && hq.GetComponent<Infantry>().unitStatus == 1)
 			{
-				// The compound assignment already adds 5; assigning the result back to the same
-				// field adds nothing more.
-				hq.GetComponent<Infantry>().supply = hq.GetComponent<Infantry>().supply += 5;
+				hq.GetComponent<Infantry>().supply += 5;
 				supplyDrop= true;
 			}
 			if (supplyDrop == false && topHQ != null && topHQ.GetComponent<Infantry>().unitStatus == 1)
 			{
-				topHQ.GetComponent<Infantry>().supply = topHQ.GetComponent<Infantry>().supply += 5;
+				topHQ.GetComponent<Infantry>().supply += 5;
 				supplyDrop= true;
 			}
 			if (supplyDrop == false)
 			{
-				supply = supply += 5;
+				supply += 5;
 			}
 
 		}

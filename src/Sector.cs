@@ -157,7 +157,6 @@ public class Sector : MonoBehaviour {
 		// Make sure arrow is out of the way at start of new hex display
 		missionControl.GetComponent<MissionControl>().unitSelector.transform.position = new Vector3 (-10000f, -10000f, -10000f);
 		missionControl.GetComponent<MissionControl>().hqSelector.transform.position = new Vector3 (-10000f, -10000f, -10000f);
-		bool found = false;
 		missionControl.GetComponent<MissionControl>().selectedUnit = null;
 		setCommandBar.GetComponent<SetCommandBar>().selectedUnit = null;
 
@@ -168,7 +167,6 @@ public class Sector : MonoBehaviour {
 		foreach (GameObject myUnit in missionControl.GetComponent<MissionControl>().unitControl.GetComponent<UnitControl>().allUnits) {
 			if (myUnit.GetComponent<Infantry>().sector1 == this.gameObject && myUnit.GetComponent<Renderer>().enabled) {
 				Debug.Log ("Sector: Clicked on " + myUnit);
-				found = true;
 				myUnit.GetComponent<Infantry>().DisplayUnitDetails ();
 				if (myUnit.GetComponent<Infantry>().PlayerUnit () && missionControl.GetComponent<MissionControl>().mapEnabled) {
 					int tempPhase = missionControl.GetComponent<MissionControl>().turnPhase;

@@ -577,7 +577,6 @@ public class SetCommandBar : MonoBehaviour
 			amPmImage.sprite = amSprite;
 
 		int getSpriteValue1 = 0;
-		int getSpriteValue2 = 0;
 
 		// The hour is folded to 1-12 and split into digits; for example 15 becomes 3, showing
 		// sprites 0 and 3, 22 becomes 10, showing sprites 1 and 0, and noon and midnight show 12.

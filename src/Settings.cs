@@ -524,7 +524,6 @@ public class Settings : MonoBehaviour
 
 	public void LoadGame(string filename)
 	{
-		string saveGameName = "Arnhem1";
 		//Load the requested save game
 		LoadiPhoneFile(filename);
 		
